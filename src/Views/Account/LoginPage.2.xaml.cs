@@ -1,0 +1,21 @@
+using Acr.UserDialogs;
+
+using ZENTETOR.APP.ViewModels.Account;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ZENTETOR.APP.Views.Account
+{
+    [Xamarin.Forms.Internals.Preserve(AllMembers = true)]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class LoginPage : ContentPage
+    {
+        /// <summary>
+        /// Needs no setup beyond the XAML; the sign-in page's behaviour comes from its markup.
+        /// </summary>
+        public LoginPage()
+        {
+            InitializeComponent();
+        }
+    }
+}

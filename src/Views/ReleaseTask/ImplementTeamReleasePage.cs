@@ -1,0 +1,26 @@
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using ZENTETOR.APP.Views.Templates;
+
+namespace ZENTETOR.APP.Views.ReleaseTask {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    [XamlFilePath("Views\\ReleaseTask\\ImplementTeamReleasePage.xaml")]
+    public partial class ImplementTeamReleasePage : ContentPage {
+
+        // Item template of the team list: a profile card whose parent binding
+        // context follows the BindingContext of the element named "implementTeamPage".
+        private DataTemplate LoadDataTemplate() {
+            // The factory runs once per card the list creates, so every card gets its own
+            // ProfileTemplate and binding.
+            return new DataTemplate(() => {
+                var profileTemplate = new ProfileTemplate();
+                // The binding uses the page element as its source with path BindingContext, so
+                // cards follow later changes to the page's data context.
+                profileTemplate.SetBinding(
+                    ProfileTemplate.ParentBindingContextProperty,
+                    new Binding("BindingContext", source: FindByName("implementTeamPage")));
+                return profileTemplate;
+            });
+        }
+    }
+}
