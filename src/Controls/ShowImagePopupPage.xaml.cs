@@ -5,7 +5,6 @@ using static Xamarin.Essentials.Permissions;
 using Plugin.Media;
 using ZENTETOR.APP.Models;
 using ZENTETOR.APP.Models.Client;
-using ZENTETOR.APP.Services;
 using Acr.UserDialogs;
 using System.IO;
 

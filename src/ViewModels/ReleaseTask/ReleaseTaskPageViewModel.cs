@@ -2,7 +2,6 @@ using Plugin.Media;
 using Plugin.Media.Abstractions;
 using Rg.Plugins.Popup.Extensions;
 using RestSharp;
-using Syncfusion.SfComboBox.XForms;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;

@@ -1,9 +1,7 @@
 using System;
-using Syncfusion.SfComboBox.XForms;
 using ZENTETOR.APP.Common;
 using ZENTETOR.APP.DataService;
 using ZENTETOR.APP.Models.Enums;
-using ZENTETOR.APP.ViewModels.Personal;
 using ZENTETOR.APP.Views.ReleaseTask;
 using Xamarin.Forms;
 

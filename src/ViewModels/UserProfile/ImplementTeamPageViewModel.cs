@@ -305,7 +305,7 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
                         new JsonParameter("Certificate",     DataModel.Certificate.Value),
                         new JsonParameter("ServiceArea",     DataModel.ServiceArea.Value),
                         new JsonParameter("ServiceAreaCode", DataModel.ServiceAreaCode.Value),
-                        new JsonParameter("Type",            DataModel.Type.Value),
+                        new JsonParameter("Type",            DataModel.TypeSelectedIndex),
                         new JsonParameter("ServiceScope",    DataModel.ServiceScope.Value),
                         new JsonParameter("InstallScope",    DataModel.InstallScope.Value),
                         new JsonParameter("UserId",          Settings.LoginUser.Id),
@@ -355,7 +355,7 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
                 {
                     DataModel.Id            = response.Data.Id;
                     DataModel.Name.Value    = response.Data.Name;
-                    DataModel.Type.Value    = response.Data.Type;
+                    DataModel.TypeSelectedIndex = response.Data.Type;
                     DataModel.IdCard.Value  = response.Data.IdCard;
                     DataModel.Phone.Value   = response.Data.Phone;
                     DataModel.Certificate.Value = response.Data.Certificate;

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Acr.UserDialogs;
 using Plugin.Media;
 using Rg.Plugins.Popup.Extensions;
+using RestSharp;
 using ZENTETOR.APP.Common;
 using ZENTETOR.APP.Controls;
 using ZENTETOR.APP.DataService;

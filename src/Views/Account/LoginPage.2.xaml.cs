@@ -6,16 +6,10 @@ using Xamarin.Forms.Xaml;
 
 namespace ZENTETOR.APP.Views.Account
 {
-    [Xamarin.Forms.Internals.Preserve(AllMembers = true)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
+    /// <summary>
+    /// Needs no setup beyond the XAML; the sign-in page's behaviour comes from its markup.
+    /// </summary>
     public partial class LoginPage : ContentPage
     {
-        /// <summary>
-        /// Needs no setup beyond the XAML; the sign-in page's behaviour comes from its markup.
-        /// </summary>
-        public LoginPage()
-        {
-            InitializeComponent();
-        }
     }
 }

@@ -3,7 +3,6 @@ using System;
 using ZENTETOR.APP.Common;
 using ZENTETOR.APP.Controls;
 using ZENTETOR.APP.Front;
-using ZENTETOR.APP.Resources;
 using ZENTETOR.APP.Validators;
 using ZENTETOR.APP.ViewModels.Account;
 using Xamarin.Forms;

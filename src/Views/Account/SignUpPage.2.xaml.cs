@@ -1,6 +1,7 @@
 using ZENTETOR. APP.ViewModels;
 using ZENTETOR. APP.ViewModels.Account;
 using Plugin.Media;
+using Plugin.Media.Abstractions;
 using ZENTETOR.APP.Common;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -8,33 +9,34 @@ using Xamarin.Forms.Xaml;
 
 namespace ZENTETOR.APP.Views.Account
 {
-    [Xamarin.Forms.Internals.Preserve(AllMembers = true)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SignUpPage : ContentPage
     {
-        /// <summary>
-        /// Hides the navigation bar on this sign-up page and wires validation rules on the entry
-        /// fields.
-        /// </summary>
-        public SignUpPage()
+        private async void TakePhotoRecognizer_ClickedAsync(object sender, System.EventArgs e)
         {
-            // The view model is created before InitializeComponent, so the XAML bindings resolve
-            // against it as soon as they are built.
-            this.BindingContext = new SignUpPageViewModel(this);
-            NavigationPage.SetHasNavigationBar(this, false);
-            InitializeComponent();
+            await CrossMedia.Current.Initialize();
+            if (!CrossMedia.Current.IsCameraAvailable || !CrossMedia.Current.IsTakePhotoSupported)
+            {
+                await DialogUtil.Alert("没有找到摄像头");
+                return;
+            }
+            var file = await CrossMedia.Current.TakePhotoAsync(new StoreCameraMediaOptions
+            {
+                Directory = "Photo",
+                Name = $"{System.DateTime.Now.Ticks}.jpg",
+                SaveToAlbum = false,
+                PhotoSize = PhotoSize.Small
+            });
+            if (file == null)
+                return;
+            ((SignUpPageViewModel)BindingContext).Photo = file.Path;
+            file.Dispose();
+        }
 
-            // These entries are declared in XAML and stay null until InitializeComponent has run,
-            // so this setup must come after it.
-            PhoneEntry.Validation = EntryValidation.Phone;
-            PasswordEntry.Validation = EntryValidation.Password;
-            ServiceAreaEntry.Validation = EntryValidation.Text;
-            VCodeEntry.Validation = EntryValidation.Text;
-            TapGestureRecognizer photoRecognizer = new TapGestureRecognizer();
-            photoRecognizer.Tapped += TakePhotoRecognizer_ClickedAsync;
-
-            TapGestureRecognizer checkRecognizer = new TapGestureRecognizer();
-            checkRecognizer.Tapped += CheckRecognizer_ClickedAsync;
+        private async void CheckRecognizer_ClickedAsync(object sender, System.EventArgs e)
+        {
+            var page = new ReadPolicyPage();
+            page.OnReadResult += result => ((SignUpPageViewModel)BindingContext).IsAgreed = result;
+            await Navigation.PushModalAsync(page, App.ANIMATED_FALSE);
         }
     }
 }

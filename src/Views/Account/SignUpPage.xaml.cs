@@ -3,6 +3,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
+using NavigationPage = Xamarin.Forms.NavigationPage;
 using ZENTETOR.APP.Common;
 
 namespace ZENTETOR.APP.Views.Account
@@ -11,11 +12,33 @@ namespace ZENTETOR.APP.Views.Account
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class SignUpPage : ContentPage
     {
+        /// <summary>
+        /// Hides the navigation bar on this sign-up page and wires validation rules on the entry
+        /// fields.
+        /// </summary>
         public SignUpPage()
         {
+            // The view model is created before InitializeComponent, so the XAML bindings resolve
+            // against it as soon as they are built.
+            this.BindingContext = new SignUpPageViewModel(this);
+            NavigationPage.SetHasNavigationBar(this, false);
             InitializeComponent();
             // Keeps content inside the iOS safe area, clear of the notch and home indicator.
             this.On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
+
+            // These entries are declared in XAML and stay null until InitializeComponent has run,
+            // so this setup must come after it.
+            PhoneEntry.Validation = EntryValidation.Phone;
+            PasswordEntry.Validation = EntryValidation.Password;
+            ServiceAreaEntry.Validation = EntryValidation.Text;
+            VCodeEntry.Validation = EntryValidation.Text;
+            TapGestureRecognizer photoRecognizer = new TapGestureRecognizer();
+            photoRecognizer.Tapped += TakePhotoRecognizer_ClickedAsync;
+
+            TapGestureRecognizer checkRecognizer = new TapGestureRecognizer();
+            checkRecognizer.Tapped += CheckRecognizer_ClickedAsync;
+            PhotoView.GestureRecognizers.Add(photoRecognizer);
+            AgreementView.GestureRecognizers.Add(checkRecognizer);
         }
 
         protected override void OnAppearing()

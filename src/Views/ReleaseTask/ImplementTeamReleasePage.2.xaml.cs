@@ -2,14 +2,12 @@ using Rg.Plugins.Popup.Extensions;
 using Syncfusion.XForms.Buttons;
 using ZENTETOR.APP.Controls;
 using ZENTETOR.APP.Converters;
-using ZENTETOR.APP.Popup;
 using ZENTETOR.APP.ViewModels.ReleaseTask;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace ZENTETOR.APP.Views.ReleaseTask
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ImplementTeamReleasePage : ContentPage
     {
         private ControlTemplate CreatePageTemplate()

@@ -3,8 +3,6 @@ using Xamarin.Forms.Xaml;
 using ZENTETOR.APP.Views.Templates;
 
 namespace ZENTETOR.APP.Views.ReleaseTask {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views\\ReleaseTask\\ImplementTeamReleasePage.xaml")]
     public partial class ImplementTeamReleasePage : ContentPage {
 
         // Item template of the team list: a profile card whose parent binding

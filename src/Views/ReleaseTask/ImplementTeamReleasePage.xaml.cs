@@ -30,6 +30,10 @@ namespace ZENTETOR.APP.Views.ReleaseTask
         public ImplementTeamReleasePage()
         {
             InitializeComponent();
+            ControlTemplate = CreatePageTemplate();
+            BindableLayout.SetItemTemplate(ServiceScopeList, CreateServiceScopeItemTemplate());
+            BindableLayout.SetItemTemplate(InstallScopeList, CreateInstallScopeItemTemplate());
+            ImagesListView.ItemTemplate = LoadDataTemplate();
             On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
             ChinaProvinceCityPicker.SelectionChanged += ChinaProvinceCityPicker_SelectionChanged;
         }

@@ -3,8 +3,6 @@ using ZENTETOR.APP.Models;
 using ZENTETOR.APP.ViewModels.ReleaseTask;
 using Plugin.Media.Abstractions;
 using Acr.UserDialogs;
-using ZENTETOR.APP.Models.Response;
-using ZENTETOR.APP.Models.Request;
 using Syncfusion.XForms.EffectsView;
 using Syncfusion.XForms.Buttons;
 using ZENTETOR.APP.Controls;

@@ -28,6 +28,8 @@ namespace ZENTETOR.APP.Views.ReleaseTask
         public ManufacturerReleasePage()
         {
             InitializeComponent();
+            ControlTemplate = CreatePageControlTemplate();
+            ImagesListView.ItemTemplate = CreateProfileItemTemplate();
             this.On<iOS>().SetUseSafeArea(true);
             ChinaProvinceCityPicker.SelectionChanged += ChinaProvinceCityPicker_SelectionChanged;
         }

@@ -56,6 +56,7 @@ namespace ZENTETOR.APP.Views.ReleaseTask
         private sealed partial class ItemTemplateFactory
         {
             internal ProcessingPlantReleasePage root;
+            internal object[] parentValues;
         }
     }
 }

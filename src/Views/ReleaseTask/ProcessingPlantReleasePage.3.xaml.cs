@@ -4,7 +4,7 @@ using ZENTETOR.APP.Views.Templates;
 
 namespace ZENTETOR.APP.Views.ReleaseTask {
     public partial class ProcessingPlantReleasePage : ContentPage {
-        private sealed partial class be {
+        private sealed partial class ItemTemplateFactory {
             internal object LoadDataTemplate() {
                 var template = new ProfileTemplate();
                 // Each card gets its own name scope, so names inside the template don't clash

@@ -1,11 +1,8 @@
-using ZENTETOR.APP.API.Response.ReleaseTask;
 using ZENTETOR.APP.DataService;
 using System;
 using Syncfusion.XForms.Buttons;
 using Syncfusion.XForms.ComboBox;
 using ZENTETOR.APP.Common;
-using ZENTETOR.APP.Extensions;
-using ZENTETOR.APP.Models.ReleaseTask;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
@@ -23,6 +20,9 @@ namespace ZENTETOR.APP.Views.ReleaseTask
         public ProcessingPlantReleasePage()
         {
             InitializeComponent();
+            ControlTemplate = new ControlTemplate(new PageTemplateFactory { root = this }.LoadDataTemplate);
+            BindableLayout.SetItemTemplate(ServiceScopeList, new DataTemplate(new ServiceScopeItemTemplateFactory().LoadDataTemplate));
+            ImagesListView.ItemTemplate = new DataTemplate(new ItemTemplateFactory { root = this, parentValues = new object[] { this } }.LoadDataTemplate);
             On<iOS>().SetUseSafeArea(true);
 
             this.ChinaProvinceCityPicker.SelectionChanged += ChinaProvinceCityPicker_SelectionChanged;

@@ -3,25 +3,53 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZENTETOR.APP.ViewModels.TaskPool;
 using Syncfusion.ListView.XForms;
-using ZENTETOR.APP.ViewModels.Templates;
-using Syncfusion.ListView.XForms.Control.Helpers;
 using Acr.UserDialogs;
 using Syncfusion.XForms.Buttons;
 using ZENTETOR.APP.Controls;
 using ZENTETOR.APP.Views.Templates;
+using ZENTETOR.APP.Common;
+using ZENTETOR.APP.Models.Server;
 
 namespace ZENTETOR.APP.Views.TaskPool
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ImplementTeamTaskInfoPage : ContentPage
     {
+        private TaskPoolServerModel _model;
+
         /// <summary>
-        /// Builds the page from its compiled XAML; the private template builders below are not
-        /// called from here.
+        /// Builds the page from its compiled XAML, then sets the title frame and the photo
+        /// template from the private builders below.
         /// </summary>
         public ImplementTeamTaskInfoPage()
         {
             InitializeComponent();
+            Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(On<Xamarin.Forms.PlatformConfiguration.iOS>(), true);
+            ControlTemplate = CreateTitleControlTemplate();
+            imagesListView.ItemTemplate = CreateProfileItemTemplate();
+        }
+
+        public ImplementTeamTaskInfoPage(TaskPoolServerModel model) : this()
+        {
+            this._model = model;
+        }
+
+        protected override void OnAppearing()
+        {
+            base.OnAppearing();
+            // The view model is built once, on the first appearance, as on the sibling pages.
+            if (this.BindingContext == null)
+            {
+                TaskInfoPageViewModel vm = new TaskInfoPageViewModel(this._model);
+                this.BindingContext = vm;
+                vm.ContentPage = this;
+            }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            LoadingUtil.Hide();
         }
 
         /// <summary>

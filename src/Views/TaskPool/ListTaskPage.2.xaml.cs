@@ -7,17 +7,7 @@ using Xamarin.Forms.Xaml;
 
 namespace ZENTETOR.APP.Views.TaskPool
 {
-    [Preserve(AllMembers = true)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ListTaskPage : ContentPage
     {
-        /// <summary>
-        /// The page sets no BindingContext itself, so every list, refresh and empty-state binding
-        /// depends on the caller assigning one.
-        /// </summary>
-        public ListTaskPage()
-        {
-            InitializeComponent();
-        }
     }
 }

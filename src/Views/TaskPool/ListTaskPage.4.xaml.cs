@@ -1,24 +1,13 @@
-using ZENTETOR.APP.AppResources.Models.Sercurity;
-using ZENTETOR.APP.Services;
-using ZENTETOR.APP.Services.Core;
-using ZENTETOR.APP.Services.TaskPool;
-using ZENTETOR.APP.ViewModels.Core;
-using ZENTETOR.APP.Views.Templates.CreateTask;
-using ZENTETOR.APP.Views.TaskPool.FilterTask;
-using ZENTETOR.APP.Views.TaskPool.Popups;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Syncfusion.DataSource;
 using Syncfusion.ListView.XForms;
 using Syncfusion.SfBusyIndicator.XForms;
 
 namespace ZENTETOR.APP.Views.TaskPool
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
-    [Xamarin.Forms.Internals.Preserve(AllMembers = true)]
     public partial class ListTaskPage : ContentPage
     {
-        private DataTemplate CreateLoadMoreTemplate()
+        private DataTemplate CreateMyTaskLoadMoreTemplate()
         {
             // Each call of the factory builds a new grid, so every footer instance gets its own
             // controls and bindings.
@@ -47,7 +36,7 @@ namespace ZENTETOR.APP.Views.TaskPool
         /// <summary>
         /// Resolves a resource by key, searching the list view's resources first, then the page's,
         /// then the application's, so a closer definition overrides a wider one. Returns null when
-        /// no level has the key, which makes the casts in CreateLoadMoreTemplate yield a null style
+        /// no level has the key, which makes the casts in CreateMyTaskLoadMoreTemplate yield a null style
         /// or converter.
         /// </summary>
         private object GetStaticResource(string key)

@@ -1,7 +1,5 @@
 using Newtonsoft.Json;
 
-using Syncfusion.DataSource;
-using Syncfusion.DataSource.Extensions;
 using Syncfusion.SfBusyIndicator.XForms;
 
 using Xamarin.Forms;
@@ -9,28 +7,18 @@ using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;
 
 using ZENTETOR.APP.ViewModels.TaskPool;
-using ZENTETOR.APP.Helpers;
 using Newtonsoft.Json.Linq;
 using Rg.Plugins.Popup.Services;
-using ZENTETOR.APP.Views.WorkReport;
-using ZENTETOR.APP.Views.ScheduleGraph;
 
 namespace ZENTETOR.APP.Views.TaskPool
 {
-    [Preserve(AllMembers = true)]
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ListTaskPage : ContentPage
     {
-        public ListTaskPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds the list footer: a label shown while lvDontTask is not busy and a spinner shown
         /// while it is, both bound to the list's IsBusy so they swap as loading starts and stops.
         /// </summary>
-        private DataTemplate CreateLoadMoreTemplate()
+        private DataTemplate CreateDontTaskLoadMoreTemplate()
         {
             return new DataTemplate(() =>
             {

@@ -4,6 +4,7 @@ using ZENTETOR.APP.DataService;
 using ZENTETOR.APP.ViewModels.TaskPool;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
+using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 using Page = Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page;
@@ -22,6 +23,12 @@ namespace ZENTETOR.APP.Views.TaskPool
 		{
 			InitializeComponent();
 			On<iOS>().SetUseSafeArea(true);
+			lvMyTask.ItemTemplate = lvReceivedTask.ItemTemplate = lvDontTask.ItemTemplate = CreateArticleTileTemplate();
+			lvMyTask.LoadMoreTemplate = CreateMyTaskLoadMoreTemplate();
+			// The template is built after InitializeComponent because it reads lvReceivedTask and
+			// this page's resources.
+			lvReceivedTask.LoadMoreTemplate = CreateReceivedTaskLoadMoreTemplate();
+			lvDontTask.LoadMoreTemplate = CreateDontTaskLoadMoreTemplate();
 
 			if (BindingContext == null)
 			{

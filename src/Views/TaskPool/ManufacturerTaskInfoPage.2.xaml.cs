@@ -10,21 +10,17 @@ namespace ZENTETOR.APP.Views.TaskPool
 {
     public partial class ManufacturerTaskInfoPage : global::Xamarin.Forms.ContentPage
     {
+        private ManufacturerTaskInfoPage manufacturerTaskInfoPage;
+        private Grid AvailableGrid;
+        private Grid NotificationGrid;
+        private Grid CallReleasePhoneGrid;
+
         /// <summary>
-        /// Tries runtime XAML loading first; returns early when a resource loader or XAML file
-        /// provider can supply content, skipping the hand-built layout below.
+        /// Builds the whole layout in code; the page has no XAML file.
         /// </summary>
         [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
         private void InitializeComponent()
         {
-            if (global::Xamarin.Forms.Internals.ResourceLoader.IsEnabled) { var resourceLoader = new global::Xamarin.Forms.Internals.ResourceLoader.ResourceLoadingQuery { AssemblyName = typeof(global::ZENTETOR.APP.Views.TaskPool.ManufacturerTaskInfoPage).GetTypeInfo().Assembly.GetName(), ResourcePath = "Views/TaskPool/ManufacturerTaskInfoPage.xaml", Instance = this }; if (global::Xamarin.Forms.Internals.ResourceLoader.CanProvideContentFor(resourceLoader)) { __InitComponentRuntime(); return; } }
-            if (global::Xamarin.Forms.Xaml.Internals.XamlLoader.XamlFileProvider != null &&
-                            global::Xamarin.Forms.Xaml.Internals.XamlLoader.XamlFileProvider.Invoke(GetType()) != null)
-            {
-                __InitComponentRuntime();
-                return;
-            }
-
             object StaticResource(string key) => Application.Current.Resources[key];
 
             Grid ConfigureInfoGrid(Grid grid)
@@ -107,9 +103,7 @@ namespace ZENTETOR.APP.Views.TaskPool
             SetDynamicResource(VisualElement.BackgroundColorProperty, "Gray-Bg");
             NavigationPage.SetHasNavigationBar(this, false);
 
-            var pageTemplateLoader = new PageTemplateLoader { root = this };
-            var pageTemplate = new ControlTemplate(pageTemplateLoader.LoadDataTemplate);
-            pageTemplateLoader.parentValues = new object[] { pageTemplate, this };
+            var pageTemplate = CreatePageTemplate();
             ControlTemplate = pageTemplate;
 
             var stackLayout = new StackLayout { Spacing = 0 };
@@ -162,13 +156,11 @@ namespace ZENTETOR.APP.Views.TaskPool
                 SelectionBackgroundColor = Color.Transparent,
                 VerticalOptions = LayoutOptions.StartAndExpand
             };
-            imagesListView.SetValue(Layout.PaddingProperty, new Thickness(0));
+            imagesListView.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             imagesListView.SetValue(Grid.ColumnSpacingProperty, 0d);
             imagesListView.SetValue(Grid.RowSpacingProperty, 0d);
             imagesListView.SetBinding(SfListView.ItemsSourceProperty, "Images");
-            var imageTemplateLoader = new ImageTemplateLoader { root = this };
-            var imageTemplate = new DataTemplate(imageTemplateLoader.LoadDataTemplate);
-            imageTemplateLoader.parentValues = new object[] { imageTemplate, imagesListView, imagesGrid, stackLayout, scrollView, this };
+            var imageTemplate = CreateProfileItemTemplate();
             imagesListView.ItemTemplate = imageTemplate;
             imagesGrid.Children.Add(imagesListView);
             stackLayout.Children.Add(imagesGrid);
@@ -200,6 +192,19 @@ namespace ZENTETOR.APP.Views.TaskPool
             phoneSeparator.SetBinding(VisualElement.IsVisibleProperty, "CallReleasePhoneVisible");
             stackLayout.Children.Add(phoneSeparator);
 
+            var callReceivedPhoneGrid = new Grid { Padding = new Thickness(16), ColumnSpacing = 5 };
+            callReceivedPhoneGrid.ColumnDefinitions = new ColumnDefinitionCollection
+            {
+                new ColumnDefinition { Width = GridLength.Auto },
+                new ColumnDefinition { Width = GridLength.Star },
+                new ColumnDefinition { Width = GridLength.Auto }
+            };
+            callReceivedPhoneGrid.SetBinding(VisualElement.IsVisibleProperty, "CallReceivedPhoneVisible");
+            AddTapCommand(callReceivedPhoneGrid, "CallReceivedPhoneCommand", callReceivedPhoneGrid);
+            callReceivedPhoneGrid.Children.Add(CreateTitleLabel("接单人电话"));
+            callReceivedPhoneGrid.Children.Add(CreateDescriptionLabel(2, "DataModel.ReceivedPhone"));
+            stackLayout.Children.Add(callReceivedPhoneGrid);
+
             var receivedDateGrid = ConfigureInfoGrid(new Grid());
             receivedDateGrid.SetBinding(VisualElement.IsVisibleProperty, new Binding("SubmitVisible", converter: (IValueConverter)StaticResource("ReverseBoolConverter")));
             receivedDateGrid.Children.Add(CreateTitleLabel("接单时间"));
@@ -210,6 +215,7 @@ namespace ZENTETOR.APP.Views.TaskPool
             stackLayout.Children.Add(receivedDateSeparator);
 
             stackLayout.Children.Add(CreateButtonGrid("SubmitVisible", "SubmitCommand", "我要接单"));
+            stackLayout.Children.Add(CreateButtonGrid("CallReceivedPhoneVisible", "ResetTaskCommand", "撤销接单"));
             stackLayout.Children.Add(CreateButtonGrid("CloseTaskVisible", "CloseTaskCommand", "关闭任务"));
 
             scrollView.Content = stackLayout;

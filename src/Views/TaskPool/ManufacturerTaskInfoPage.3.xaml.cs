@@ -6,17 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace ZENTETOR.APP.Views.TaskPool
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ManufacturerTaskInfoPage : ContentPage
     {
-        public ManufacturerTaskInfoPage()
-        {
-            InitializeComponent();
-            // Assigned after InitializeComponent so the page's XAML resources exist before
-            // FindResource is called while the template is built.
-            ControlTemplate = CreatePageTemplate();
-        }
-
         /// <summary>
         /// Page resources win over application resources with the same key; null comes back when
         /// neither has the key, so the casts at the call sites yield null rather than throwing.

@@ -5,17 +5,11 @@ using Xamarin.Forms.Xaml;
 
 namespace ZENTETOR.APP.Views.TaskPool
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProcessingPlantPage : ContentPage
     {
         private ProcessingPlantPage processingPlantPage;
         private Grid NotificationGrid;
         private Grid CallReleasePhoneGrid;
-
-        public ProcessingPlantPage()
-        {
-            this.InitializeComponent();
-        }
 
         /// <summary>
         /// Builds the whole layout in code; every binding path resolves against the page's
@@ -26,14 +20,14 @@ namespace ZENTETOR.APP.Views.TaskPool
             processingPlantPage = this;
             SetDynamicResource(BackgroundColorProperty, "Gray-Bg");
             NavigationPage.SetHasNavigationBar(this, false);
-            ControlTemplate = new ControlTemplate(LoadPageTemplate);
+            ControlTemplate = CreatePageTemplate();
 
             var stackLayout = new StackLayout { Spacing = 0 };
 
             stackLayout.Children.Add(CreateInfoGrid("任务编号", CreateValueLabel("DataModel.TaskNo", null)));
             stackLayout.Children.Add(CreateSeparator());
 
-            stackLayout.Children.Add(CreateInfoGrid("安装范围", CreateValueLabel("DataModel.InstallScopeText", null)));
+            stackLayout.Children.Add(CreateInfoGrid("服务范围", CreateValueLabel("DataModel.ServiceScopeText", null)));
             stackLayout.Children.Add(CreateSeparator());
 
             stackLayout.Children.Add(CreateInfoGrid("区域", CreateValueLabel("DataModel.Area", "TaskPoolAreaConverter")));
@@ -59,9 +53,9 @@ namespace ZENTETOR.APP.Views.TaskPool
                 Orientation = Syncfusion.ListView.XForms.Orientation.Horizontal,
                 SelectionBackgroundColor = Color.Transparent,
                 VerticalOptions = LayoutOptions.StartAndExpand,
-                ItemTemplate = new DataTemplate(LoadImageItemTemplate)
+                ItemTemplate = CreateProfileTemplate()
             };
-            imageList.SetValue(Layout.PaddingProperty, new Thickness(0));
+            imageList.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(0));
             imageList.SetValue(Grid.ColumnSpacingProperty, 0d);
             imageList.SetValue(Grid.RowSpacingProperty, 0d);
             imageList.SetBinding(SfListView.ItemsSourceProperty, "Images");
@@ -91,6 +85,11 @@ namespace ZENTETOR.APP.Views.TaskPool
             phoneSeparator.SetBinding(IsVisibleProperty, "CallReleasePhoneVisible");
             stackLayout.Children.Add(phoneSeparator);
 
+            var callReceivedPhoneGrid = CreateInfoGrid("接单人电话", CreateValueLabel("DataModel.ReceivedPhone", null));
+            callReceivedPhoneGrid.SetBinding(IsVisibleProperty, "CallReceivedPhoneVisible");
+            callReceivedPhoneGrid.GestureRecognizers.Add(CreateTapGesture("CallReceivedPhoneCommand", callReceivedPhoneGrid));
+            stackLayout.Children.Add(callReceivedPhoneGrid);
+
             var receivedGrid = CreateInfoGrid("接单时间", CreateValueLabel("DataModel.ReceivedDate", "DateTimeFormatConverter"));
             receivedGrid.SetBinding(IsVisibleProperty, new Binding("SubmitVisible", converter: (IValueConverter)FindResource("ReverseBoolConverter")));
             stackLayout.Children.Add(receivedGrid);
@@ -99,6 +98,7 @@ namespace ZENTETOR.APP.Views.TaskPool
             stackLayout.Children.Add(receivedSeparator);
 
             stackLayout.Children.Add(CreateButtonGrid("SubmitVisible", "SubmitCommand", "我要接单"));
+            stackLayout.Children.Add(CreateButtonGrid("CallReceivedPhoneVisible", "ResetTaskCommand", "撤销接单"));
             stackLayout.Children.Add(CreateButtonGrid("CloseTaskVisible", "CloseTaskCommand", "关闭任务"));
 
             Content = new ScrollView { Content = stackLayout };

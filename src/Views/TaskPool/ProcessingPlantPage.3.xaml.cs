@@ -6,14 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace ZENTETOR.APP.Views.TaskPool
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProcessingPlantPage : ContentPage
     {
-        public ProcessingPlantPage()
-        {
-            InitializeComponent();
-        }
-
         private ControlTemplate CreatePageTemplate()
         {
             return new ControlTemplate(() =>
@@ -49,16 +43,6 @@ namespace ZENTETOR.APP.Views.TaskPool
                 profileTemplate.SetBinding(ProfileTemplate.ParentBindingContextProperty, new Binding("BindingContext", source: processingPlantPage));
                 return profileTemplate;
             });
-        }
-
-        private object FindResource(string key)
-        {
-            // Page resources win over app resources; a key in neither makes the indexer throw.
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-            {
-                return value;
-            }
-            return Application.Current.Resources[key];
         }
     }
 }

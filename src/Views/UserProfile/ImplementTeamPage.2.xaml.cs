@@ -1,5 +1,4 @@
 using Syncfusion.XForms.Buttons;
-using ZENTETOR.APP.Helpers;
 using ZENTETOR.APP.ViewModels.UserProfile;
 using ZENTETOR.APP.Views.Templates;
 using Xamarin.Forms;
@@ -7,14 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace ZENTETOR.APP.Views.UserProfile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ImplementTeamPage : ContentPage
     {
-        public ImplementTeamPage()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateProfileItemTemplate()
         {
             // The factory runs once per displayed item, giving each a fresh card.

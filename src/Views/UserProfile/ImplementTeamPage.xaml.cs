@@ -1,9 +1,7 @@
 using Syncfusion.XForms.Buttons;
+using ZENTETOR.APP.Common;
 using ZENTETOR.APP.Controls;
-using ZENTETOR.APP.ViewModels.System;
-using ZENTETOR.APP.Views.Popup;
 using ZENTETOR.APP.Views.Templates;
-using ZENTETOR.APP.Enummerates;
 using ZENTETOR.APP.ViewModels.UserProfile;
 using Xamarin.Essentials;
 using Xamarin.Forms;
@@ -17,6 +15,29 @@ namespace ZENTETOR.APP.Views.UserProfile
         public ImplementTeamPage()
         {
             InitializeComponent();
+            ControlTemplate = CreatePageTemplate();
+            CertificateImageListView.ItemTemplate = CreateProfileTemplate();
+            IdCardImageListView.ItemTemplate = CreateProfileItemTemplate();
+            BindableLayout.SetItemTemplate(ServiceScopeLayout, CreateCheckBoxItemTemplate());
+            BindableLayout.SetItemTemplate(InstallScopeLayout, CreateCheckBoxItemTemplate());
+        }
+
+        protected async override void OnAppearing()
+        {
+            base.OnAppearing();
+            // As on ManufacturerPage: the view model is made and loaded on the first appearance only.
+            if (this.BindingContext == null)
+            {
+                var viewModel = new ImplementTeamPageViewModel(this);
+                this.BindingContext = viewModel;
+                await viewModel.OnLoad();
+            }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            LoadingUtil.Hide();
         }
 
         /// <summary>

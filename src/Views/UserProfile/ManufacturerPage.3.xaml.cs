@@ -9,14 +9,8 @@ using ZENTETOR.APP.Controls;
 
 namespace ZENTETOR.APP.Views.UserProfile
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ManufacturerPage : ContentPage
     {
-        public ManufacturerPage ()
-        {
-            InitializeComponent ();
-        }
-
         private DataTemplate CreateProfileItemTemplate()
         {
             // The factory runs once per entry, so each entry gets its own ProfileTemplate and

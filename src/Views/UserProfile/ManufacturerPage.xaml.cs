@@ -1,18 +1,13 @@
 using System;
-using ZENTETOR.APP.Common.Resources;
 using ZENTETOR.APP.Common;
-using ZENTETOR.APP.Models.DTOs.Shared;
-using ZENTETOR.APP.Models.DTOs;
 using ZENTETOR.APP.ViewModels.UserProfile;
 using ZENTETOR.APP.Views;
-using ZENTETOR.APP.Views.Home;
 using ZENTETOR.APP.Views.UserProfile;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
-using ZENTETOR.APP.Common.Utils;
 using ZENTETOR.APP.Controls;
 
 namespace ZENTETOR.APP.Views.UserProfile
@@ -25,6 +20,9 @@ namespace ZENTETOR.APP.Views.UserProfile
 			InitializeComponent();
 			// Keeps iOS content inside the safe area.
 			On<iOS>().SetUseSafeArea(true);
+			ControlTemplate = CreatePageTemplate();
+			CertificateImageListView.ItemTemplate = CreateProfileTemplate();
+			ProductImageListView.ItemTemplate = CreateProfileItemTemplate();
 		}
 		protected async override void OnAppearing()
 		{

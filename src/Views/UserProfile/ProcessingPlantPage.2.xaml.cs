@@ -1,16 +1,41 @@
 using Syncfusion.XForms.Buttons;
+using ZENTETOR.APP.Common;
+using ZENTETOR.APP.ViewModels.UserProfile;
 using ZENTETOR.APP.Views.Templates;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 
 namespace ZENTETOR.APP.Views.UserProfile
 {
-    [Xamarin.Forms.Xaml.XamlCompilation(Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
     public partial class ProcessingPlantPage : ContentPage
     {
         public ProcessingPlantPage()
         {
             InitializeComponent();
+            ControlTemplate = new ControlTemplate(() => new TitleTemplateLoader { root = this }.LoadDataTemplate());
+            CertificateImageListView.ItemTemplate = CreateProfileItemTemplate();
+            PhotosListView.ItemTemplate = CreateSecondProfileItemTemplate();
+            IdCardImageListView.ItemTemplate = new DataTemplate(() => new ProfileTemplateLoader { root = this }.LoadDataTemplate());
+            BindableLayout.SetItemTemplate(ServiceScopeLayout, CreateOptionCheckBoxTemplate());
+            BindableLayout.SetItemTemplate(InstallScopeLayout, CreateSecondOptionCheckBoxTemplate());
+        }
+
+        protected async override void OnAppearing()
+        {
+            base.OnAppearing();
+            // As on ManufacturerPage: the view model is made and loaded on the first appearance only.
+            if (this.BindingContext == null)
+            {
+                var viewModel = new ProcessingPlantPageViewModel(this);
+                this.BindingContext = viewModel;
+                await viewModel.OnLoad();
+            }
+        }
+
+        protected override void OnDisappearing()
+        {
+            base.OnDisappearing();
+            LoadingUtil.Hide();
         }
 
         // Profile entry whose parent binding context is the page's binding context.

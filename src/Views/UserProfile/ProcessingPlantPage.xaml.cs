@@ -5,7 +5,6 @@ using Xamarin.Forms.Xaml;
 
 namespace ZENTETOR.APP.Views.UserProfile {
     [XamlCompilation(XamlCompilationOptions.Compile)]
-    [XamlFilePath("Views\\UserProfile\\ProcessingPlantPage.xaml")]
     public partial class ProcessingPlantPage : global::Xamarin.Forms.ContentPage {
         
         private void __InitComponentRuntime() {
