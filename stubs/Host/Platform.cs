@@ -29,6 +29,7 @@ namespace ZENTETOR.Host
         static readonly ConditionalWeakTable<Page, object> hooked = new ConditionalWeakTable<Page, object>();
         static readonly HttpClient http = new HttpClient();
         static Thread ui;
+        static Application started;
         static Page shownMain;
 
         /// <summary>Errors thrown by work on the main loop (async void handlers and the like).</summary>
@@ -132,16 +133,27 @@ namespace ZENTETOR.Host
         /// <summary>Starts the app as the phone does: hooks the renderer's page work, OnStart, shows MainPage.</summary>
         public static void Start(Application app) => Invoke(() =>
         {
-            Application.Current = app;
+            if (started != null) Hook(started, false);
+            Application.Current = started = app;
             shownMain = null;
             while (PopupNavigation.Instance.PopupStack.Count > 0) PopupNavigation.Instance.PopAsync(false);
+            Hook(app, true);
+            app.SendStart();
+            ShowMain(app);
+        });
+
+        static void Hook(Application app, bool on)
+        {
+            app.PropertyChanged -= OnAppChanged;
+            app.ModalPushed -= OnModalPushed;
+            app.ModalPopping -= OnModalPopping;
+            app.ModalPopped -= OnModalPopped;
+            if (!on) return;
             app.PropertyChanged += OnAppChanged;
             app.ModalPushed += OnModalPushed;
             app.ModalPopping += OnModalPopping;
             app.ModalPopped += OnModalPopped;
-            app.SendStart();
-            ShowMain(app);
-        });
+        }
 
         static void OnAppChanged(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
@@ -181,11 +193,17 @@ namespace ZENTETOR.Host
             if (page is NavigationPage nav && !hooked.TryGetValue(nav, out _))
             {
                 hooked.Add(nav, null);
-                nav.Pushed += (s, e) => { Previous(nav, e.Page)?.SendDisappearing(); HookTree(e.Page); e.Page.SendAppearing(); };
+                nav.Pushed += (s, e) =>
+                {
+                    var pages = nav.Pages.ToList();
+                    if (pages.IndexOf(e.Page) > 0) pages[pages.IndexOf(e.Page) - 1].SendDisappearing();
+                    HookTree(e.Page);
+                    e.Page.SendAppearing();
+                };
                 nav.Popped += (s, e) => { e.Page.SendDisappearing(); nav.CurrentPage.SendAppearing(); };
                 nav.PoppedToRoot += (s, e) => { foreach (var p in ((PoppedToRootEventArgs)e).PoppedPages) p.SendDisappearing(); nav.CurrentPage.SendAppearing(); };
             }
-            if (page is IPageContainer<Page> && page is MultiPage<Page> multi && !hooked.TryGetValue(multi, out _))
+            if (page is MultiPage<Page> multi && !hooked.TryGetValue(multi, out _))
             {
                 hooked.Add(multi, null);
                 var current = multi.CurrentPage;
@@ -199,13 +217,6 @@ namespace ZENTETOR.Host
             }
             foreach (var child in (page as MultiPage<Page>)?.Children ?? Enumerable.Empty<Page>()) HookTree(child);
             if (page is NavigationPage n) foreach (var p in n.Pages) HookTree(p);
-        }
-
-        static Page Previous(NavigationPage nav, Page pushed)
-        {
-            var pages = nav.Pages.ToList();
-            var i = pages.IndexOf(pushed);
-            return i > 0 ? pages[i - 1] : null;
         }
 
         // IPlatformImplement
@@ -234,7 +245,13 @@ namespace ZENTETOR.Host
         public void StartTimer(TimeSpan interval, Func<bool> callback)
         {
             Timer timer = null;
-            timer = new Timer(_ => Post(() => { if (!callback()) timer.Dispose(); }), null, interval, interval);
+            var stopped = false;
+            timer = new Timer(_ => Post(() =>
+            {
+                if (stopped || callback()) return;
+                stopped = true;
+                timer.Dispose();
+            }), null, interval, interval);
         }
 
         public double GetNamedSize(NamedSize size, Type targetElementType, bool useOldSizes)

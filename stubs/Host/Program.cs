@@ -66,7 +66,7 @@ namespace ZENTETOR.Host
                     Platform.Post(() =>
                     {
                         try { Screen.Run(command); }
-                        catch (Exception e) when (e is InvalidOperationException || e is FormatException) { Console.WriteLine("[error] " + e.Message); }
+                        catch (Exception e) when (e is InvalidOperationException || e is FormatException) { Console.WriteLine("[error] " + e.Message.Split('\n')[0]); }
                     });
                 }
                 var screen = Settle(input);

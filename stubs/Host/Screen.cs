@@ -20,6 +20,12 @@ using Xamarin.Forms;
 
 namespace ZENTETOR.Host
 {
+    /// <summary>The command's target (or item) is not on the screen (yet).</summary>
+    public class NotOnScreenException : InvalidOperationException
+    {
+        public NotOnScreenException(string message) : base(message) { }
+    }
+
     public static class Screen
     {
         /// <summary>The page the user sees: the top popup, else the top modal page, else the current tab's page.</summary>
@@ -137,6 +143,7 @@ namespace ZENTETOR.Host
                 case SfTabItem t: return (t.IsVisible ? "*" : "") + t.Title;
                 case SfBadgeView b: return b.BadgeText;
                 case ToolbarItem t: return t.Text;
+                case Image i: return (i.Source as UriImageSource)?.Uri?.ToString() ?? (i.Source as FileImageSource)?.File;
                 case WebView w: return (w.Source as UrlWebViewSource)?.Url;
                 case ActivityIndicator a: return a.IsRunning ? "busy" : null;
                 default: return null;
@@ -154,7 +161,7 @@ namespace ZENTETOR.Host
             var input = e is InputView || e is Button || e is SfButton || e is ToggleButton || e is CheckBox || e is Switch
                 || e is SfSwitch || e is SfComboBox || e is Picker || e is DatePicker || e is SfDatePicker || e is ToolbarItem;
             var tappable = Tappable(e);
-            if (string.IsNullOrEmpty(text) && !input && !tappable && (name == null || e is Layout)) return null;
+            if (string.IsNullOrEmpty(text) && !input && !tappable && (name == null || e is Layout && e.GetType().Namespace == "Xamarin.Forms")) return null;
             var line = e.GetType().Name + (name != null ? " [" + name + "]" : "") + (string.IsNullOrEmpty(text) ? "" : " " + Glyphs(text.Replace("\n", " ")));
             if (tappable) line += " (tap)";
             if (e is VisualElement v && !v.IsEnabled) line += " (disabled)";
@@ -164,16 +171,24 @@ namespace ZENTETOR.Host
         // icon-font glyphs (private use area) print as \uXXXX
         static string Glyphs(string text) => string.Concat(text.Select(c => c >= '\ue000' && c <= '\uf8ff' ? $"\\u{(int)c:x4}" : c.ToString()));
 
-        // Finds the target among the top layer's elements: by name, then by exact text, then by text containing it.
+        // Finds the target among the top layer's elements: by name, then by exact text, then by kind (e.g. SfEffectsView),
+        // then by text containing it; "TARGET#N" takes the N-th (1-based) match.
         static Element Find(string target, Func<Element, bool> kind)
         {
             var page = Top();
             var names = Names(page);
             var all = Elements(page).Where(kind).ToList();
-            var found = all.FirstOrDefault(e => Name(e, names) == target)
-                ?? all.FirstOrDefault(e => Text(e)?.Trim() == target || Placeholder(e) == target)
-                ?? all.FirstOrDefault(e => Text(e)?.Contains(target) == true);
-            return found ?? throw new InvalidOperationException($"no '{target}' on the screen:{Environment.NewLine}{Render(page)}");
+            var n = 1;
+            var hash = target.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(target.Substring(hash + 1), out var i)) { n = i; target = target.Substring(0, hash); }
+            var matches = new Func<Element, bool>[]
+            {
+                e => Name(e, names) == target,
+                e => Text(e)?.Trim() == target || Placeholder(e) == target,
+                e => e.GetType().Name == target,
+                e => Text(e)?.Contains(target) == true,
+            }.Select(m => all.Where(m).ToList()).FirstOrDefault(l => l.Count > 0);
+            return matches?.Count >= n ? matches[n - 1] : throw new NotOnScreenException($"no '{target}' (#{n}) on the screen:{Environment.NewLine}{Render(page)}");
         }
 
         static void Type(Element e, string text)
@@ -217,7 +232,7 @@ namespace ZENTETOR.Host
             {
                 case SfComboBox c:
                     c.SelectedItem = c.DataSource?.Cast<object>().FirstOrDefault(i => c.GetDisplayText(i) == text)
-                        ?? throw new InvalidOperationException($"no item '{text}' in {c.StyleId}");
+                        ?? throw new NotOnScreenException($"no item '{text}' in {c.StyleId}");
                     return;
                 case SfDatePicker d:
                     d.Date = DateTime.ParseExact(text, "yyyy-MM-dd", CultureInfo.InvariantCulture);
@@ -225,7 +240,7 @@ namespace ZENTETOR.Host
                     return;
                 case DatePicker d: d.Date = DateTime.ParseExact(text, "yyyy-MM-dd", CultureInfo.InvariantCulture); return;
                 case Picker p:
-                    p.SelectedIndex = p.Items.IndexOf(text) >= 0 ? p.Items.IndexOf(text) : throw new InvalidOperationException($"no item '{text}' in {p.StyleId}");
+                    p.SelectedIndex = p.Items.IndexOf(text) >= 0 ? p.Items.IndexOf(text) : throw new NotOnScreenException($"no item '{text}' in {p.StyleId}");
                     return;
             }
         }

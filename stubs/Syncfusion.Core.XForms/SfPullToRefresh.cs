@@ -15,7 +15,7 @@ namespace Syncfusion.SfPullToRefresh.XForms
 
     public class PullingEventArgs : EventArgs
     {
-        public double Progress { get; set; }
+        public double Progress { get; }
     }
 
     public class SfPullToRefresh : ContentView
@@ -37,7 +37,8 @@ namespace Syncfusion.SfPullToRefresh.XForms
         public DataTemplate PullingViewTemplate { get; set; }
         public DataTemplate RefreshingViewTemplate { get; set; }
 
-        public event EventHandler<PullingEventArgs> Pulling;
+        // No finger pulls headless, so Pulling is never raised.
+        public event EventHandler<PullingEventArgs> Pulling { add { } remove { } }
         public event EventHandler Refreshing;
 
         public void StartRefreshing()

@@ -42,6 +42,7 @@ namespace Syncfusion.SfPdfViewer.XForms
         public bool EnableDoubleTapZooming { get; set; }
 
         public event EventHandler DocumentLoaded;
-        public event EventHandler<PageChangedEventArgs> PageChanged;
+        // Nothing scrolls headless, so PageChanged is never raised.
+        public event EventHandler<PageChangedEventArgs> PageChanged { add { } remove { } }
     }
 }

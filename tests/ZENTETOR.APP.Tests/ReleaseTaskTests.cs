@@ -68,11 +68,12 @@ namespace ZENTETOR.APP.Tests
             WaitOutput("用户登录后才能查看更多信息");
             Eventually(() => Top is LoginPage, "login page");
 
-            StartAs(10);
+            var phone = StartAs(10);
             Run("tab 1");
             Run("tap 发布加工任务");
             WaitOutput("完善个人信息成为VIP会员后方可发布任务");
             Eventually(() => ((TabbedPage)Application.Current.MainPage).CurrentPage == ((TabbedPage)Application.Current.MainPage).Children[3], "tab 3");
+            WaitFor(phone); // the profile has loaded (it stores the login it reads)
 
             StartAs(30);
             Run("tab 1");
@@ -142,7 +143,7 @@ namespace ZENTETOR.APP.Tests
             WaitOutput("最多只能上传10张图片");
 
             var first = Form.Images[0].Path;
-            Run("tap ImageView");
+            Run("tap SfEffectsView#1");
             WaitFor("deleteButton");
             Run("tap deleteButton");
             Eventually(() => Form.Images.Count == 9 && !Form.DataModel.Images.Value.Contains(first), "photo removed");
@@ -167,7 +168,8 @@ namespace ZENTETOR.APP.Tests
             Answer("y");
             Run("tap SubmitButton");
             WaitOutput("修改成功");
-            Assert.Equal((task.Id, "改后需求", 2), (Assert.Single(TasksOf(phone), t => t.TaskType == 2).Id, task.Requirement, task.TaskType));
+            var saved = Assert.Single(TasksOf(phone), t => t.TaskType == 2);
+            Assert.Equal((task.Id, "改后需求", TestHost.Server + "adverts/advert1.png"), (saved.Id, saved.Requirement, saved.Images));
 
             Run("tab 0");
             Run("tap 厂家需求" + phone);

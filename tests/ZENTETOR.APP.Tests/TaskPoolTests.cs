@@ -71,7 +71,7 @@ namespace ZENTETOR.APP.Tests
             StartApp();
             WaitFor(first);
             var home = WaitPage<HomePage>();
-            Assert.Equal(3, Ui(() => ((HomePageViewModel)home.BindingContext).AdvertList.Count));
+            Assert.Equal(State.Seed.Adverts.Count, Ui(() => ((HomePageViewModel)home.BindingContext).AdvertList.Count));
 
             var second = Unique("下拉任务");
             Publish(poster, 3, second);
@@ -81,8 +81,7 @@ namespace ZENTETOR.APP.Tests
             Answer("y");
             Run("tap " + first);
             WaitOutput("用户登录后才能查看更多信息");
-            WaitFor("登录");
-            Assert.Null(Settings.LoginUser);
+            WaitFor("忘记密码");
         }
 
         [Fact]

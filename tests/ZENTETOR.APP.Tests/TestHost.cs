@@ -61,7 +61,15 @@ namespace ZENTETOR.APP.Tests
             return app;
         }
 
-        public static void Run(string command) => Screen.Run(command);
+        /// <summary>Runs a host command; a target not on the screen yet (still loading) is waited for up to 10 s.</summary>
+        public static void Run(string command)
+        {
+            for (var end = DateTime.Now.AddSeconds(10); ; Thread.Sleep(50))
+            {
+                try { Screen.Run(command); return; }
+                catch (NotOnScreenException) when (DateTime.Now < end) { }
+            }
+        }
 
         public static string ScreenText => Screen.Render();
 

@@ -192,17 +192,11 @@ namespace ZENTETOR.APP.Views.TaskPool
             phoneSeparator.SetBinding(VisualElement.IsVisibleProperty, "CallReleasePhoneVisible");
             stackLayout.Children.Add(phoneSeparator);
 
-            var callReceivedPhoneGrid = new Grid { Padding = new Thickness(16), ColumnSpacing = 5 };
-            callReceivedPhoneGrid.ColumnDefinitions = new ColumnDefinitionCollection
-            {
-                new ColumnDefinition { Width = GridLength.Auto },
-                new ColumnDefinition { Width = GridLength.Star },
-                new ColumnDefinition { Width = GridLength.Auto }
-            };
+            var callReceivedPhoneGrid = ConfigureInfoGrid(new Grid());
             callReceivedPhoneGrid.SetBinding(VisualElement.IsVisibleProperty, "CallReceivedPhoneVisible");
             AddTapCommand(callReceivedPhoneGrid, "CallReceivedPhoneCommand", callReceivedPhoneGrid);
             callReceivedPhoneGrid.Children.Add(CreateTitleLabel("接单人电话"));
-            callReceivedPhoneGrid.Children.Add(CreateDescriptionLabel(2, "DataModel.ReceivedPhone"));
+            callReceivedPhoneGrid.Children.Add(CreateDescriptionLabel(1, "DataModel.ReceivedPhone"));
             stackLayout.Children.Add(callReceivedPhoneGrid);
 
             var receivedDateGrid = ConfigureInfoGrid(new Grid());
