@@ -52,7 +52,7 @@ namespace ZENTETOR.APP.Tests
             throw new InvalidOperationException("expected " + typeof(T).Name + " but the screen is:" + Environment.NewLine + ScreenText);
         }
 
-        // Starts the app logged in as a new user; other users made before keep their logins in the returned objects.
+        // Starts the app logged in as the user with this phone (registered if new).
         static LoginUser StartAs(string phone)
         {
             StartApp();

@@ -110,6 +110,7 @@ namespace ZENTETOR.APP.Tests
             Run("tap SubmitButton");
             WaitOutput("验证没用通过，请检查信息是否填写完整。");
             Assert.Contains("公司名称不能为空", ScreenText);
+            Assert.DoesNotContain("提交成功", Output);
 
             Run("type NameEntry 华东门窗厂");
             Run("type ContactEntry 张三");
