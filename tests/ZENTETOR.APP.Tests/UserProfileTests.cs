@@ -252,7 +252,7 @@ namespace ZENTETOR.APP.Tests
                                       plant.Certificate, plant.Photos, plant.IdCardImage, plant.ServiceScope, plant.InstallScope })
                 f.Value = "x";
             Assert.True(plant.ValidationFields());
-            plant.Contact.Value = "";
+            plant.Photos.Value = "";
             Assert.False(plant.ValidationFields());
 
             var maker = new ManufacturerClientModel();

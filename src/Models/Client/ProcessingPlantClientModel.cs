@@ -371,11 +371,9 @@ namespace ZENTETOR.APP.Models.Client
         /// </summary>
         public override void AddValidationRules()
         {
-            // Eleven fields get a single non-empty rule each. Adding rules again to the same
+            // Nine fields get a single non-empty rule each. Adding rules again to the same
             // holders, without first calling InitializeProperties, would duplicate them.
             Name.Validations.Add(new IsNotNullOrEmptyRule<string>("公司名称不能为空"));
-            Contact.Validations.Add(new IsNotNullOrEmptyRule<string>("负责人不能为空"));
-            IdCard.Validations.Add(new IsNotNullOrEmptyRule<string>("身份证号不能为空"));
             Phone.Validations.Add(new IsNotNullOrEmptyRule<string>("手机号不能为空"));
             Address.Validations.Add(new IsNotNullOrEmptyRule<string>("地址不能为空"));
             ServiceArea.Validations.Add(new IsNotNullOrEmptyRule<string>("服务区域不能为空"));
