@@ -96,7 +96,7 @@ namespace ZENTETOR.APP.Tests
             {
                 [1] = new[] { "厂家任务", "厂家概述1" },
                 [2] = new[] { "施工任务", "门窗加工", "住宅" },
-                [3] = new[] { "加工任务", "门窗加工" },
+                [3] = new[] { "加工任务", "住宅" },
             };
             foreach (var (type, req) in reqs)
             {

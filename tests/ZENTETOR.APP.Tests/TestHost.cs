@@ -45,6 +45,7 @@ namespace ZENTETOR.APP.Tests
         public static App StartApp(bool keepData = false)
         {
             Platform.Init();
+            if (Application.Current != null) Settle();
             if (!keepData)
             {
                 var data = Path.Combine(Path.GetTempPath(), "zentetor-tests", Guid.NewGuid().ToString("N"));
@@ -58,7 +59,21 @@ namespace ZENTETOR.APP.Tests
             lock (writer) output.Clear();
             var app = Platform.Invoke(() => new App());
             Platform.Start(app);
+            Settle();
             return app;
+        }
+
+        // Waits until screen and output stay the same for 250 ms (at most 3 s): the app's replies still in flight act
+        // on Settings, so an app finishes its work before the next one starts.
+        static void Settle()
+        {
+            string last = null;
+            for (int stable = 0, tries = 0; stable < 5 && tries < 60; tries++, Thread.Sleep(50))
+            {
+                var now = ScreenText + Output;
+                stable = now == last ? stable + 1 : 0;
+                last = now;
+            }
         }
 
         /// <summary>Runs a host command; a target not on the screen yet (still loading) is waited for up to 10 s.</summary>
