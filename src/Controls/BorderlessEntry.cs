@@ -7,15 +7,12 @@ namespace ZENTETOR.APP.Controls
 {
     /// <summary>
     /// 无边框输入框. With Validation set, the entry checks its own text with the matching rule
-    /// whenever the text changes: IsValid and ValidationMessage show the result.
+    /// whenever the text changes: IsValid shows the result.
     /// </summary>
     public class BorderlessEntry : Entry
     {
         public static readonly BindableProperty IsValidProperty =
             BindableProperty.Create(nameof(IsValid), typeof(bool), typeof(BorderlessEntry), true);
-
-        public static readonly BindableProperty ValidationMessageProperty =
-            BindableProperty.Create(nameof(ValidationMessage), typeof(string), typeof(BorderlessEntry), null);
 
         private EntryValidation validation;
         private IValidationRule<string> rule;
@@ -56,19 +53,12 @@ namespace ZENTETOR.APP.Controls
             set => SetValue(IsValidProperty, value);
         }
 
-        public string ValidationMessage
-        {
-            get => (string)GetValue(ValidationMessageProperty);
-            set => SetValue(ValidationMessageProperty, value);
-        }
-
         /// <summary>
         /// Checks the text with the rule of Validation; without a rule the text is valid.
         /// </summary>
         public bool Validate()
         {
             IsValid = rule == null || rule.Check(Text);
-            ValidationMessage = IsValid ? null : rule.ValidationMessage;
 
             return IsValid;
         }

@@ -5,7 +5,8 @@ using Xamarin.Forms;
 namespace ZENTETOR.APP.Converters
 {
     /// <summary>
-    /// bool 取反 (IsValid false shows the error label)
+    /// bool 取反 (IsValid false shows the error label); also serves the keys EmptyDataConverter (IsBusy hides the
+    /// load-more label) and ReverseBoolConverter
     /// </summary>
     public class InverseBoolConverter : IValueConverter
     {

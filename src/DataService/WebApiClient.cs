@@ -48,7 +48,7 @@ namespace ZENTETOR.APP.DataService
                 request.AddParameter(parameter.Name, Text(parameter.Value));
             }
 
-            foreach (var file in (files ?? new List<string>()).Where(File.Exists))
+            foreach (var file in files.Where(File.Exists))
             {
                 request.AddFile("files", file);
             }
@@ -78,12 +78,6 @@ namespace ZENTETOR.APP.DataService
         /// </summary>
         public static async Task<bool> CheckResponse<T>(ResponseData<T> response)
         {
-            if (response == null)
-            {
-                await DialogUtil.Alert("服务器无响应，请稍后再试！");
-                return false;
-            }
-
             if (response.Unauthorized)
             {
                 await DialogUtil.Alert(response.Message);
@@ -94,7 +88,7 @@ namespace ZENTETOR.APP.DataService
 
             if (!response.Success)
             {
-                await DialogUtil.Alert(string.IsNullOrEmpty(response.Message) ? "请求失败，请稍后再试！" : response.Message);
+                await DialogUtil.Alert(response.Message);
                 return false;
             }
 
@@ -106,7 +100,7 @@ namespace ZENTETOR.APP.DataService
         /// </summary>
         public static async Task<byte[]> DownloadFile(string fileName)
         {
-            var response = await new RestClient(App.FileHost ?? BaseUrl).ExecuteAsync(new RestRequest(fileName, Method.GET));
+            var response = await new RestClient(App.FileHost).ExecuteAsync(new RestRequest(fileName, Method.GET));
 
             if (!response.IsSuccessful)
             {

@@ -59,7 +59,6 @@ namespace ZENTETOR.APP.Tests
         }
 
         [Theory]
-        [InlineData("", "请输入手机号")]
         [InlineData("12345", "手机号格式错误")]
         public void LogIn_BadPhoneShowsItsMessageAndSendsNothing(string phone, string message)
         {

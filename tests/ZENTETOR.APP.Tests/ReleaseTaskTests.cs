@@ -17,12 +17,6 @@ namespace ZENTETOR.APP.Tests
     {
         const string Password = "a123456";
 
-        static void Eventually(Func<bool> condition, string what)
-        {
-            for (var i = 0; i < 100 && !Ui(condition); i++) Thread.Sleep(100);
-            Assert.True(Ui(condition), what + Environment.NewLine + ScreenText + Output);
-        }
-
         static string StartAs(int role)
         {
             var phone = NewPhone();
@@ -54,7 +48,7 @@ namespace ZENTETOR.APP.Tests
             Run("type RequirementEditor " + requirement);
             Run("tap OwnerSwitch");
             Run("tap CapturePhotoButton");
-            Eventually(() => Form.Images.Count == 1, "camera photo");
+            Wait(() => Form.Images.Count == 1, "camera photo");
         }
 
         [Fact]
@@ -66,13 +60,13 @@ namespace ZENTETOR.APP.Tests
             Answer("y");
             Run("tap 发布加工任务");
             WaitOutput("用户登录后才能查看更多信息");
-            Eventually(() => Top is LoginPage, "login page");
+            Wait(() => Top is LoginPage, "login page");
 
             var phone = StartAs(10);
             Run("tab 1");
             Run("tap 发布加工任务");
             WaitOutput("完善个人信息成为VIP会员后方可发布任务");
-            Eventually(() => ((TabbedPage)Application.Current.MainPage).CurrentPage == ((TabbedPage)Application.Current.MainPage).Children[3], "tab 3");
+            Wait(() => ((TabbedPage)Application.Current.MainPage).CurrentPage == ((TabbedPage)Application.Current.MainPage).Children[3], "tab 3");
             WaitFor(phone); // the profile has loaded (it stores the login it reads)
 
             StartAs(30);
@@ -132,13 +126,13 @@ namespace ZENTETOR.APP.Tests
             foreach (var file in files) File.WriteAllBytes(file, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
 
             Run("tap CapturePhotoButton");
-            Eventually(() => Form.Images.Count == 1, "camera photo");
+            Wait(() => Form.Images.Count == 1, "camera photo");
             Answer($"{files[0]};{files[0]};{files[1]}");
             Run("tap PickPhotoButton");
-            Eventually(() => Form.Images.Count == 3, "duplicate skipped");
+            Wait(() => Form.Images.Count == 3, "duplicate skipped");
             Answer(string.Join(";", files.Skip(2)));
             Run("tap PickPhotoButton");
-            Eventually(() => Form.Images.Count == 10, "picker stops at ten");
+            Wait(() => Form.Images.Count == 10, "picker stops at ten");
             Run("tap CapturePhotoButton");
             WaitOutput("最多只能上传10张图片");
 
@@ -146,7 +140,7 @@ namespace ZENTETOR.APP.Tests
             Run("tap SfEffectsView#1");
             WaitFor("deleteButton");
             Run("tap deleteButton");
-            Eventually(() => Form.Images.Count == 9 && !Form.DataModel.Images.Value.Contains(first), "photo removed");
+            Wait(() => Form.Images.Count == 9 && !Form.DataModel.Images.Value.Contains(first), "photo removed");
         }
 
         [Fact]

@@ -329,16 +329,6 @@ namespace ZENTETOR.APP.Tests
             Assert.Equal((false, false, true, false), (takenByMe.SubmitVisible, takenByMe.CloseTaskVisible, takenByMe.CallReleasePhoneVisible, takenByMe.CallReceivedPhoneVisible));
         }
 
-        static void Wait(Func<bool> condition)
-        {
-            for (var i = 0; i < 200; i++)
-            {
-                if (Ui(condition)) return;
-                Thread.Sleep(50);
-            }
-            throw new InvalidOperationException("condition not met; the screen is:" + Environment.NewLine + ScreenText);
-        }
-
         static IEnumerable<T> FindAll<T>(Element root) where T : Element =>
             root.LogicalChildren.SelectMany(c => (c is T t ? new[] { t } : Enumerable.Empty<T>()).Concat(FindAll<T>(c)));
     }

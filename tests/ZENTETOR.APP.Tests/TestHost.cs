@@ -104,6 +104,9 @@ namespace ZENTETOR.APP.Tests
 
         public static string WaitOutput(string text) => Poll(() => Output, s => s.Contains(text), $"'{text}' printed");
 
+        public static void Wait(Func<bool> condition, string what = "the condition") =>
+            Poll(() => Ui(condition).ToString(), s => s == bool.TrueString, what);
+
         static string Poll(Func<string> read, Func<string, bool> ok, string what)
         {
             for (var end = DateTime.Now.AddSeconds(10); DateTime.Now < end; Thread.Sleep(50))

@@ -290,8 +290,8 @@ namespace ZENTETOR.APP.Models.Client
         /// </summary>
         private int _typeSelectedIndex;
         /// <summary>
-        /// This is the selected position in the company-type picker, not a stored type code.
-        /// ValidationFields reads only the values 0 and 1 from it.
+        /// This is the selected position in the company-type picker; loading sets it from the saved
+        /// Type and saving sends it as Type. ValidationFields reads only the values 0 and 1 from it.
         /// </summary>
         public int TypeSelectedIndex
         {

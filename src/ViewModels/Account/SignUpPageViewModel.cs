@@ -159,7 +159,7 @@ namespace ZENTETOR.APP.ViewModels.Account
 
         private async void SendCodeClicked(object obj)
         {
-            if (IsTimerRun || !this.IsPhoneFieldValid())
+            if (!this.IsPhoneFieldValid())
                 return;
 
             try

@@ -17,6 +17,7 @@ namespace ZENTETOR.APP.Views.Account
     {
         public ResetPasswordPage()
         {
+            // Must run before any named XAML element is accessed.
             InitializeComponent();
 
             // Keeps page content clear of the iOS notch and home indicator.

@@ -24,7 +24,6 @@ namespace ZENTETOR.APP.Views.TaskPool
         public ImplementTeamTaskInfoPage()
         {
             InitializeComponent();
-            Xamarin.Forms.PlatformConfiguration.iOSSpecific.Page.SetUseSafeArea(On<Xamarin.Forms.PlatformConfiguration.iOS>(), true);
             ControlTemplate = CreateTitleControlTemplate();
             imagesListView.ItemTemplate = CreateProfileItemTemplate();
         }
