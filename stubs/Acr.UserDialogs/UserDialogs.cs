@@ -1,5 +1,5 @@
 // Stand-in for Acr.UserDialogs (UserDialogs.Instance, IUserDialogs, IProgressDialog): dialogs on the console.
-// Alerts and toasts print "[提示] message"; a confirm prints "[确认] message (y/n)" and reads one line from
+// Alerts print "[提示] message"; a confirm prints "[确认] message (y/n)" and reads one line from
 // Console.In ("y" = yes; anything else or end of input = no); loading prints "[加载] title" and its end "[加载结束]".
 // Instance is settable so a test can put its own implementation in.
 using System;
@@ -16,8 +16,6 @@ namespace Acr.UserDialogs
         Task AlertAsync(string message, string title = null, string okText = null);
 
         Task<bool> ConfirmAsync(string message, string title = null, string okText = null, string cancelText = null);
-
-        IDisposable Toast(string title, TimeSpan? dismissTimer = null);
 
         void ShowLoading(string title = null);
 
@@ -46,12 +44,6 @@ namespace Acr.UserDialogs
             Console.Out.WriteLine("[确认] " + message + " (y/n)");
             var answer = Console.In.ReadLine();
             return Task.FromResult(string.Equals(answer?.Trim(), "y", StringComparison.OrdinalIgnoreCase));
-        }
-
-        public IDisposable Toast(string title, TimeSpan? dismissTimer = null)
-        {
-            Console.Out.WriteLine("[提示] " + title);
-            return new ProgressDialog(null);
         }
 
         public void ShowLoading(string title = null)
@@ -83,7 +75,7 @@ namespace Acr.UserDialogs
                 this.owner = owner;
             }
 
-            public void Dispose() => owner?.HideLoading();
+            public void Dispose() => owner.HideLoading();
         }
     }
 }
