@@ -3,7 +3,6 @@
 // (Appearing/Disappearing when MainPage is set, on push/pop, modal push/pop, tab change).
 using System;
 using System.Collections.Concurrent;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
@@ -31,9 +30,6 @@ namespace ZENTETOR.Host
         static Thread ui;
         static Application started;
         static Page shownMain;
-
-        /// <summary>Errors thrown by work on the main loop (async void handlers and the like).</summary>
-        public static readonly List<Exception> Errors = new List<Exception>();
 
         public static void Init()
         {
@@ -64,11 +60,7 @@ namespace ZENTETOR.Host
         static void Run(Action action)
         {
             try { action(); }
-            catch (Exception e)
-            {
-                lock (Errors) Errors.Add(e);
-                Console.WriteLine("[error] " + e);
-            }
+            catch (Exception e) { Console.WriteLine("[error] " + e); }
         }
 
         /// <summary>Runs f on the main loop and waits for its result (inline when already there).</summary>

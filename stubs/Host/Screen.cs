@@ -81,9 +81,9 @@ namespace ZENTETOR.Host
             var value = args.Length > 1 ? args[1] : "";
             switch (verb)
             {
-                case "type": Type(Find(args[0], e => e is InputView || e is SfComboBox), value); break;
+                case "type": Type(Find(args[0], e => e is InputView), value); break;
                 case "tap": Tap(Find(rest, e => true)); break;
-                case "pick": Pick(Find(args[0], e => e is SfComboBox || e is SfDatePicker || e is Picker || e is DatePicker), value); break;
+                case "pick": Pick(Find(args[0], e => e is SfComboBox || e is SfDatePicker || e is Picker), value); break;
                 case "tab": Tab(int.Parse(rest)); break;
                 case "back": Back(); break;
                 case "pull": ((SfPullToRefresh)Find(rest, e => e is SfPullToRefresh)).StartRefreshing(); break;
@@ -92,11 +92,10 @@ namespace ZENTETOR.Host
             }
         });
 
-        // The visible elements of a page in tree order: its toolbar items, its title view, then its content.
+        // The visible elements of a page in tree order.
         static List<Element> Elements(Page page)
         {
-            var list = new List<Element>(page.ToolbarItems);
-            if (NavigationPage.GetTitleView(page) is View title) Walk(title, list);
+            var list = new List<Element>();
             Walk(page, list);
             return list;
         }
@@ -130,22 +129,17 @@ namespace ZENTETOR.Host
                 case Label l: return l.FormattedText?.ToString() ?? l.Text;
                 case Entry entry when entry.IsPassword && !string.IsNullOrEmpty(entry.Text): return new string('*', entry.Text.Length);
                 case InputView i: return string.IsNullOrEmpty(i.Text) ? "(" + Placeholder(i) + ")" : i.Text;
-                case Button b: return b.Text;
                 case SfButton b: return b.Text;
                 case ToggleButton t: return (t.IsChecked == true ? "[x] " : "[ ] ") + t.Text;
                 case CheckBox c: return c.IsChecked ? "[x]" : "[ ]";
-                case Switch s: return s.IsToggled ? "on" : "off";
                 case SfSwitch s: return s.IsOn == true ? "on" : "off";
                 case SfComboBox c: return string.IsNullOrEmpty(c.Text) ? "(" + c.Watermark + ")" : c.Text;
                 case Picker p: return p.SelectedIndex >= 0 ? p.Items[p.SelectedIndex] : "(" + p.Title + ")";
-                case DatePicker d: return d.Date.ToString("yyyy-MM-dd");
                 case SfDatePicker d: return d.Date.ToString("yyyy-MM-dd") + (d.IsOpen ? " (open)" : "");
                 case SfTabItem t: return (t.IsVisible ? "*" : "") + t.Title;
                 case SfBadgeView b: return b.BadgeText;
-                case ToolbarItem t: return t.Text;
                 case Image i: return (i.Source as UriImageSource)?.Uri?.ToString() ?? (i.Source as FileImageSource)?.File;
                 case WebView w: return (w.Source as UrlWebViewSource)?.Url;
-                case ActivityIndicator a: return a.IsRunning ? "busy" : null;
                 default: return null;
             }
         }
@@ -158,8 +152,8 @@ namespace ZENTETOR.Host
         {
             var name = Name(e, names);
             var text = Text(e);
-            var input = e is InputView || e is Button || e is SfButton || e is ToggleButton || e is CheckBox || e is Switch
-                || e is SfSwitch || e is SfComboBox || e is Picker || e is DatePicker || e is SfDatePicker || e is ToolbarItem;
+            var input = e is InputView || e is SfButton || e is ToggleButton || e is CheckBox || e is SfSwitch || e is SfComboBox
+                || e is Picker || e is SfDatePicker;
             var tappable = Tappable(e);
             if (string.IsNullOrEmpty(text) && !input && !tappable && (name == null || e is Layout && e.GetType().Namespace == "Xamarin.Forms")) return null;
             var line = e.GetType().Name + (name != null ? " [" + name + "]" : "") + (string.IsNullOrEmpty(text) ? "" : " " + Glyphs(text.Replace("\n", " ")));
@@ -193,9 +187,9 @@ namespace ZENTETOR.Host
 
         static void Type(Element e, string text)
         {
-            var v = (VisualElement)e;
+            var v = (InputView)e;
             v.SetValue(VisualElement.IsFocusedPropertyKey, true);
-            if (e is InputView i) i.Text = text; else ((SfComboBox)e).Text = text;
+            v.Text = text;
             v.SetValue(VisualElement.IsFocusedPropertyKey, false);
         }
 
@@ -204,13 +198,10 @@ namespace ZENTETOR.Host
             if (e is VisualElement ve && !ve.IsEnabled) throw new InvalidOperationException(e.GetType().Name + " is disabled");
             switch (e)
             {
-                case Button b: ((IButtonController)b).SendClicked(); return;
                 case SfButton b: b.SendClicked(); return;
                 case ToggleButton t: t.IsChecked = t.IsChecked != true; return;
                 case CheckBox c: c.IsChecked = !c.IsChecked; return;
-                case Switch s: s.IsToggled = !s.IsToggled; return;
                 case SfSwitch s: s.IsOn = s.IsOn != true; return;
-                case ToolbarItem t: ((IMenuItemController)t).Activate(); return;
                 case SfTabItem t: ((SfTabView)t.Parent).SelectedIndex = ((SfTabView)t.Parent).Items.IndexOf(t); return;
             }
             // the nearest tappable container handles the touch; an SfListView item also reports its tap
@@ -238,7 +229,6 @@ namespace ZENTETOR.Host
                     d.Date = DateTime.ParseExact(text, "yyyy-MM-dd", CultureInfo.InvariantCulture);
                     d.SendOkButtonClicked();
                     return;
-                case DatePicker d: d.Date = DateTime.ParseExact(text, "yyyy-MM-dd", CultureInfo.InvariantCulture); return;
                 case Picker p:
                     p.SelectedIndex = p.Items.IndexOf(text) >= 0 ? p.Items.IndexOf(text) : throw new NotOnScreenException($"no item '{text}' in {p.StyleId}");
                     return;

@@ -13,9 +13,6 @@ namespace Plugin.Media.Abstractions
     public enum PhotoSize
     {
         Small,
-        Medium,
-        Large,
-        Full,
     }
 
     public class StoreCameraMediaOptions
@@ -23,7 +20,7 @@ namespace Plugin.Media.Abstractions
         public string Directory { get; set; }
         public string Name { get; set; }
         public bool SaveToAlbum { get; set; }
-        public PhotoSize PhotoSize { get; set; } = PhotoSize.Full;
+        public PhotoSize PhotoSize { get; set; }
     }
 
     public class PickMediaOptions
@@ -61,7 +58,7 @@ namespace Plugin.Media
 {
     public static class CrossMedia
     {
-        public static IMedia Current { get; set; } = new ConsoleMedia();
+        public static IMedia Current { get; } = new ConsoleMedia();
     }
 
     public class ConsoleMedia : IMedia
@@ -77,9 +74,9 @@ namespace Plugin.Media
 
         public Task<MediaFile> TakePhotoAsync(StoreCameraMediaOptions options)
         {
-            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ZENTETOR.APP", options.Directory ?? string.Empty);
+            var folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "ZENTETOR.APP", options.Directory);
             Directory.CreateDirectory(folder);
-            var path = Path.Combine(folder, options.Name ?? DateTime.Now.Ticks + ".jpg");
+            var path = Path.Combine(folder, options.Name);
             File.WriteAllBytes(path, BlankJpeg);
             Console.Out.WriteLine("[拍照] " + path);
             return Task.FromResult(new MediaFile(path));

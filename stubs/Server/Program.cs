@@ -83,7 +83,6 @@ namespace ZENTETOR.Server
                     return Fail("手机号或密码错误");
                 var token = Guid.NewGuid().ToString("N");
                 State.Tokens[token] = user.Id;
-                user.Online = true;
                 var data = JsonSerializer.SerializeToNode(user, Json).AsObject();
                 data["authorization"] = token;
                 return Ok("登录成功", data);
@@ -92,18 +91,13 @@ namespace ZENTETOR.Server
                 FindUser(r["phone"]) != null ? Fail("该手机号已注册") : SendSms(r["phone"], r["code"]));
             Api("POST", "/api/auth/register", false, r =>
             {
-                if (r["phone"] == null || r["password"] == null)
-                    return Fail("手机号和密码不能为空");
                 if (FindUser(r["phone"]) != null)
                     return Fail("该手机号已注册");
-                var now = DateTime.Now;
                 State.Users.Add(new User
                 {
                     Id = State.NextId++, Account = r["phone"], Name = r["phone"], Phone = r["phone"], Password = r["password"],
-                    ServiceArea = r["serviceArea"], ServiceAreaCode = r["serviceAreaCode"],
-                    Photo = r["photo"] != null ? r.Images("photo") : r.Uploads.Values.FirstOrDefault() ?? "",
-                    FirstAddTime = now, LastModifyTime = now,
-                    FixedRole = 10, RoleId = 10, RoleName = State.RoleNames[10], MemberType = 0, MemberTypeName = "普通会员"
+                    ServiceArea = r["serviceArea"], ServiceAreaCode = r["serviceAreaCode"], Photo = r.Uploads.Values.FirstOrDefault() ?? "",
+                    FixedRole = 10, RoleName = State.RoleNames[10], MemberType = 0, MemberTypeName = "普通会员"
                 });
                 return Ok("注册成功，请登录");
             });
@@ -116,10 +110,7 @@ namespace ZENTETOR.Server
                 var user = FindUser(r["phone"]);
                 if (user == null)
                     return Fail("该手机号尚未注册");
-                if (r["password"] == null)
-                    return Fail("请输入新密码");
                 user.Password = r["password"];
-                user.LastModifyTime = DateTime.Now;
                 return Ok("密码重置成功，请使用新密码登录");
             });
             Api("GET", "/api/auth/getUserInfo", true, r => Ok("获取成功", r.User));
@@ -198,7 +189,7 @@ namespace ZENTETOR.Server
                 if (t.Status == 4)
                     return Fail("该任务已关闭");
                 t.Status = 4;
-                t.CloseDate = t.LastModufyDate = DateTime.Now;
+                t.LastModufyDate = DateTime.Now;
                 return Ok("任务已关闭");
             });
             Api("GET", "/api/webapp/resetTask", true, r =>
@@ -223,8 +214,7 @@ namespace ZENTETOR.Server
             {
                 Api("GET", "/api/webapp/get" + name, true, r =>
                 {
-                    var userId = r.Long("userId") == 0 ? r.User.Id : r.Long("userId");
-                    var reg = State.Registrations[role].FirstOrDefault(g => g.UserId == userId);
+                    var reg = State.Registrations[role].FirstOrDefault(g => g.UserId == r.Long("userId"));
                     return Ok(reg == null ? "暂无资料" : "获取成功", reg);
                 });
                 Api("POST", "/api/webapp/save" + name, true, r => SaveRegistration(r, role));
@@ -247,9 +237,6 @@ namespace ZENTETOR.Server
 
         static Reply SendSms(string phone, string code)
         {
-            if (phone == null || code == null)
-                return Fail("手机号和验证码不能为空");
-            State.SentSms.Add(new Sms(phone, code));
             Console.WriteLine($"SMS to {phone}: {code}");
             return Ok("验证码已发送");
         }
@@ -266,14 +253,11 @@ namespace ZENTETOR.Server
         static Reply SaveRegistration(Req r, int role)
         {
             var user = r.User;
-            if (r.Long("UserId") != 0 && r.Long("UserId") != user.Id)
-                return Fail("只能提交自己的资料");
             if (user.FixedRole != 10 && user.FixedRole != role)
                 return Fail("角色一旦确定后将不可变更");
-            var now = DateTime.Now;
             var reg = State.Registrations[role].FirstOrDefault(g => g.UserId == user.Id);
             if (reg == null)
-                State.Registrations[role].Add(reg = new Registration { Id = State.NextId++, UserId = user.Id, FirstAddTime = now });
+                State.Registrations[role].Add(reg = new Registration { Id = State.NextId++, UserId = user.Id });
             reg.Name = r["Name"];
             reg.Contact = r["Contact"];
             reg.Phone = r["Phone"];
@@ -289,15 +273,12 @@ namespace ZENTETOR.Server
             reg.Photos = r.Images("Photos");
             reg.Products = r["Products"];
             reg.ProductImage = r.Images("ProductImage");
-            reg.LastModifyTime = now;
             reg.AuditStatus = 1;
             user.FixedRole = role;
-            user.RoleId = role;
             user.RoleName = State.RoleNames[role];
             user.MemberType = 1;
             user.MemberTypeName = "VIP会员";
             user.Name = reg.Name ?? user.Name;
-            user.LastModifyTime = now;
             return Ok("提交成功，审核已通过");
         }
 
@@ -326,7 +307,6 @@ namespace ZENTETOR.Server
                         };
             }
             var token = request.Headers.Authorization.ToString();
-            token = (token.StartsWith("Bearer ", StringComparison.OrdinalIgnoreCase) ? token[7..] : token).Trim();
             lock (State.Sync)
                 req.User = State.Tokens.TryGetValue(token, out var id) ? State.Users.FirstOrDefault(u => u.Id == id) : null;
             return req;
@@ -384,8 +364,7 @@ namespace ZENTETOR.Server
         public static void Main(string[] args)
         {
             var i = Array.IndexOf(args, "--urls");
-            var url = i >= 0 && i + 1 < args.Length ? args[i + 1]
-                : args.FirstOrDefault(a => a.StartsWith("--urls="))?.Substring(7) ?? "http://127.0.0.1:5080";
+            var url = i >= 0 && i + 1 < args.Length ? args[i + 1] : "http://127.0.0.1:5080";
             var app = ServerApp.Create(url);
             app.Start();
             Console.WriteLine($"ZENTETOR stand-in server listening on {string.Join(", ", app.Urls)}");

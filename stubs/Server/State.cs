@@ -1,5 +1,5 @@
 // Stands in for the app's backend: the in-memory state of the stand-in server (users, tokens, tasks,
-// role registrations, sent SMS codes, uploads) and the seed it starts from. Field names follow the app's
+// role registrations, uploads) and the seed it starts from. Field names follow the app's
 // Models/Server/*ServerModel classes; they go out camelCase.
 using System.Text.Json;
 using System.Text.Json.Serialization;
@@ -16,15 +16,6 @@ namespace ZENTETOR.Server
         public string Photo { get; set; } = "";
         public string ServiceArea { get; set; }
         public string ServiceAreaCode { get; set; }
-        public string Email { get; set; }
-        public DateTime? Birthday { get; set; }
-        public string CheckCode { get; set; }
-        public DateTime? DeleteTime { get; set; }
-        public bool Online { get; set; }
-        public long RoleId { get; set; }
-        public int Status { get; set; } = 1;
-        public DateTime FirstAddTime { get; set; }
-        public DateTime LastModifyTime { get; set; }
         public int MemberType { get; set; }
         public string MemberTypeName { get; set; }
         public int FixedRole { get; set; }
@@ -54,7 +45,6 @@ namespace ZENTETOR.Server
         public DateTime? RequiredTime { get; set; }
         public DateTime PublishDate { get; set; }
         public DateTime? LastModufyDate { get; set; }
-        public DateTime? CloseDate { get; set; }
         public long? ReceivedUserId { get; set; }
         public string ReceivedPhone { get; set; }
         public DateTime? ReceivedDate { get; set; }
@@ -81,12 +71,9 @@ namespace ZENTETOR.Server
         public string Photos { get; set; } = "";
         public string Products { get; set; }
         public string ProductImage { get; set; } = "";
-        public DateTime FirstAddTime { get; set; }
-        public DateTime LastModifyTime { get; set; }
     }
 
-    public record Sms(string Phone, string Code);
-    public record Option(string Id, string Text, bool Enabled);
+    public record Option(string Id, string Text);
     public record Area(string Code, string Name);
     public record City(string Code, string Name, List<Area> AreaList);
     public record Province(string Code, string Name, List<City> CityList);
@@ -103,7 +90,6 @@ namespace ZENTETOR.Server
         /// <summary>Role registrations by role: 20 加工厂, 30 施工队, 40 厂家.</summary>
         public static readonly Dictionary<int, List<Registration>> Registrations = new Dictionary<int, List<Registration>>
         { [20] = new List<Registration>(), [30] = new List<Registration>(), [40] = new List<Registration>() };
-        public static readonly List<Sms> SentSms = new List<Sms>();
         public static readonly string UploadDir = Directory.CreateTempSubdirectory("zentetor-uploads-").FullName;
         public static long NextId = 1;
 

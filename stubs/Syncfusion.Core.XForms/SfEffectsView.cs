@@ -9,7 +9,6 @@ namespace Syncfusion.XForms.EffectsView
     [Flags]
     public enum SfEffects
     {
-        None = 0,
         Ripple = 1,
     }
 

@@ -9,7 +9,6 @@ namespace Syncfusion.SfPullToRefresh.XForms
 {
     public enum TransitionType
     {
-        Push,
         SlideOnTop,
     }
 

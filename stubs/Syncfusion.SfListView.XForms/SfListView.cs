@@ -12,21 +12,17 @@ namespace Syncfusion.ListView.XForms
 {
     public enum AutoFitMode
     {
-        None,
         Height,
         DynamicHeight,
     }
 
     public enum LoadMoreOption
     {
-        None,
-        Manual,
         Auto,
     }
 
     public enum LoadMorePosition
     {
-        Top,
         Bottom,
     }
 
@@ -36,11 +32,7 @@ namespace Syncfusion.ListView.XForms
         Horizontal,
     }
 
-    public abstract class LayoutBase
-    {
-    }
-
-    public class LinearLayout : LayoutBase
+    public class LinearLayout
     {
     }
 
@@ -83,7 +75,7 @@ namespace Syncfusion.ListView.XForms
         public LoadMoreOption LoadMoreOption { get; set; }
         public LoadMorePosition LoadMorePosition { get; set; }
         public DataTemplate LoadMoreTemplate { get; set; }
-        public LayoutBase LayoutManager { get; set; }
+        public LinearLayout LayoutManager { get; set; }
         public bool IsStickyHeader { get; set; }
         public Orientation Orientation { get; set; }
 

@@ -8,7 +8,6 @@ namespace Syncfusion.SfPdfViewer.XForms
 {
     public enum PageViewMode
     {
-        PageByPage,
         Continuous,
     }
 

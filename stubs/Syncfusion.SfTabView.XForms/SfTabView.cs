@@ -1,4 +1,4 @@
-// Stand-in for Syncfusion.XForms.TabView.SfTabView, SfTabItem, TabItemCollection and SelectionIndicatorSettings
+// Stand-in for Syncfusion.XForms.TabView.SfTabView, SfTabItem and SelectionIndicatorSettings
 // (Syncfusion.SfTabView.XForms): a Grid holding every SfTabItem (a ContentView) as a real child, so the page's
 // BindingContext reaches all tab contents; only the item at SelectedIndex is visible (the host switches tabs by setting it).
 using System.Collections.ObjectModel;
@@ -6,10 +6,6 @@ using Xamarin.Forms;
 
 namespace Syncfusion.XForms.TabView
 {
-    public class TabItemCollection : ObservableCollection<SfTabItem>
-    {
-    }
-
     public class SfTabItem : ContentView
     {
         public static readonly BindableProperty TitleProperty = BindableProperty.Create(nameof(Title), typeof(string), typeof(SfTabItem));
@@ -42,7 +38,7 @@ namespace Syncfusion.XForms.TabView
             };
         }
 
-        public TabItemCollection Items { get; } = new TabItemCollection();
+        public ObservableCollection<SfTabItem> Items { get; } = new ObservableCollection<SfTabItem>();
         public int SelectedIndex { get => (int)GetValue(SelectedIndexProperty); set => SetValue(SelectedIndexProperty, value); }
         public double VisibleHeaderCount { get; set; }
         public SelectionIndicatorSettings SelectionIndicatorSettings { get; set; }

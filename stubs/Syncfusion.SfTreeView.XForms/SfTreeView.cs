@@ -1,8 +1,8 @@
 // Stand-in for Syncfusion.XForms.TreeView.SfTreeView and its enums (Syncfusion.SfTreeView.XForms): a StackLayout that
 // builds a TreeViewNode per item (children found through HierarchyPropertyDescriptors) and realizes ItemTemplate for
-// every node, all expanded, bound to the node (ItemTemplateContextType Node) or its item. A node starts checked when
-// its item is in CheckedItems; checking or unchecking a node adds or removes its item in that same collection, and in
-// Recursive mode also sets its descendants and then its ancestors (checked when all children are, null when mixed).
+// every node, all expanded, bound to the node (ItemTemplateContextType Node). A node starts checked when its item is
+// in CheckedItems; checking or unchecking a node adds or removes its item in that same collection, and (Recursive mode)
+// also sets its descendants and then its ancestors (checked when all children are, null when mixed).
 using System.Collections;
 using System.Collections.ObjectModel;
 using System.Linq;
@@ -13,21 +13,16 @@ namespace Syncfusion.XForms.TreeView
 {
     public enum AutoExpandMode
     {
-        None,
         RootNodesExpanded,
-        AllNodesExpanded,
     }
 
     public enum ItemTemplateContextType
     {
-        Item,
         Node,
     }
 
     public enum CheckBoxMode
     {
-        None,
-        Individual,
         Recursive,
     }
 
@@ -75,7 +70,7 @@ namespace Syncfusion.XForms.TreeView
             if (ItemTemplate?.CreateContent() is object content)
             {
                 var view = content is ViewCell cell ? cell.View : (View)content;
-                view.BindingContext = ItemTemplateContextType == ItemTemplateContextType.Node ? node : item;
+                view.BindingContext = node;
                 Children.Add(view);
             }
             var descriptor = HierarchyPropertyDescriptors.FirstOrDefault(d => d.TargetType == item.GetType());
@@ -94,7 +89,7 @@ namespace Syncfusion.XForms.TreeView
                 else if (node.IsChecked != true)
                     CheckedItems.Remove(node.Content);
             }
-            if (propagating || CheckBoxMode != CheckBoxMode.Recursive)
+            if (propagating)
                 return;
             propagating = true;
             if (node.IsChecked != null)
