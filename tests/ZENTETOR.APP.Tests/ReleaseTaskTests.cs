@@ -122,8 +122,7 @@ namespace ZENTETOR.APP.Tests
             Run("tab 1");
             Run("tap 发布加工任务");
             WaitFor("门窗加工");
-            var files = Enumerable.Range(0, 11).Select(i => Path.Combine(Path.GetTempPath(), $"release-{Guid.NewGuid():N}.jpg")).ToArray();
-            foreach (var file in files) File.WriteAllBytes(file, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+            var files = Enumerable.Range(0, 11).Select(i => NewFile($"release{i}.jpg")).ToArray();
 
             Run("tap CapturePhotoButton");
             Wait(() => Form.Images.Count == 1, "camera photo");

@@ -115,6 +115,15 @@ namespace ZENTETOR.APP.Tests
             return null;
         }
 
+        /// <summary>A tiny JPEG file on this machine, for the photo pickers.</summary>
+        public static string NewFile(string name)
+        {
+            var path = Path.Combine(Path.GetTempPath(), "zentetor-photos", Guid.NewGuid().ToString("N"), name);
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllBytes(path, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+            return path;
+        }
+
         public static string NewPhone() => $"139{Interlocked.Increment(ref phones):D8}";
 
         /// <summary>Registers (if new) and logs in over the server's HTTP API and stores Settings.LoginUser;

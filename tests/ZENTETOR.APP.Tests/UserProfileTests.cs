@@ -31,14 +31,6 @@ namespace ZENTETOR.APP.Tests
             return phone;
         }
 
-        static string NewFile(string name)
-        {
-            var path = Path.Combine(Path.GetTempPath(), "zentetor-photos", Guid.NewGuid().ToString("N"), name);
-            Directory.CreateDirectory(Path.GetDirectoryName(path));
-            File.WriteAllBytes(path, new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
-            return path;
-        }
-
         static T Vm<T>() => Ui(() => (T)Top.BindingContext);
 
         [Fact]
