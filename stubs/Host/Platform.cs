@@ -185,15 +185,22 @@ namespace ZENTETOR.Host
             if (page is NavigationPage nav && !hooked.TryGetValue(nav, out _))
             {
                 hooked.Add(nav, null);
+                // as a phone's renderer does, only the navigation page on the screen sends Appearing/Disappearing
                 nav.Pushed += (s, e) =>
                 {
                     var pages = nav.Pages.ToList();
-                    if (pages.IndexOf(e.Page) > 0) pages[pages.IndexOf(e.Page) - 1].SendDisappearing();
                     HookTree(e.Page);
+                    if (!Shown(nav)) return;
+                    if (pages.IndexOf(e.Page) > 0) pages[pages.IndexOf(e.Page) - 1].SendDisappearing();
                     e.Page.SendAppearing();
                 };
-                nav.Popped += (s, e) => { e.Page.SendDisappearing(); nav.CurrentPage.SendAppearing(); };
-                nav.PoppedToRoot += (s, e) => { foreach (var p in ((PoppedToRootEventArgs)e).PoppedPages) p.SendDisappearing(); nav.CurrentPage.SendAppearing(); };
+                nav.Popped += (s, e) => { if (Shown(nav)) { e.Page.SendDisappearing(); nav.CurrentPage.SendAppearing(); } };
+                nav.PoppedToRoot += (s, e) =>
+                {
+                    if (!Shown(nav)) return;
+                    foreach (var p in ((PoppedToRootEventArgs)e).PoppedPages) p.SendDisappearing();
+                    nav.CurrentPage.SendAppearing();
+                };
             }
             if (page is MultiPage<Page> multi && !hooked.TryGetValue(multi, out _))
             {
@@ -210,6 +217,9 @@ namespace ZENTETOR.Host
             foreach (var child in (page as MultiPage<Page>)?.Children ?? Enumerable.Empty<Page>()) HookTree(child);
             if (page is NavigationPage n) foreach (var p in n.Pages) HookTree(p);
         }
+
+        // a page is shown when every tabbed page above it has it (or the tab holding it) selected
+        static bool Shown(Page page) => !(page.Parent is MultiPage<Page> multi) || (multi.CurrentPage == page && Shown(multi));
 
         // IPlatformImplement
         public void CloseApp() => OnCloseApp();

@@ -11,5 +11,8 @@ namespace Rg.Plugins.Popup.Pages
 
         public bool CloseWhenBackgroundIsClicked { get => (bool)GetValue(CloseWhenBackgroundIsClickedProperty); set => SetValue(CloseWhenBackgroundIsClickedProperty, value); }
         public IPopupAnimation Animation { get; set; }
+
+        // the popup leaves the back key to the platform, which closes it
+        protected override bool OnBackButtonPressed() => false;
     }
 }

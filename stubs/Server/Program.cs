@@ -18,8 +18,8 @@ namespace ZENTETOR.Server
     public class Req
     {
         public readonly Dictionary<string, string> Fields = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
-        /// <summary>Uploaded file name -> its URL.</summary>
-        public readonly Dictionary<string, string> Uploads = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
+        /// <summary>Uploaded file name and its URL, in the order the app sent them.</summary>
+        public readonly List<(string Name, string Url)> Uploads = new List<(string Name, string Url)>();
         public IFormFileCollection Files;
         public User User;
         public string BaseUrl;
@@ -30,10 +30,20 @@ namespace ZENTETOR.Server
         public bool Bool(string key) => bool.TryParse(this[key], out var v) && v;
         public DateTime? Date(string key) => DateTime.TryParse(this[key], CultureInfo.InvariantCulture, DateTimeStyles.None, out var v) ? v : null;
 
-        /// <summary>A comma-joined image field: URLs stay, a device path becomes the URL of the upload of that name.</summary>
+        /// <summary>A comma-joined image field: URLs stay, a device path becomes the URL of the next upload of that name.</summary>
         public string Images(string key) => string.Join(",", (this[key] ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries | StringSplitOptions.TrimEntries)
-            .Select(e => e.StartsWith("http://") || e.StartsWith("https://") ? e : Uploads.GetValueOrDefault(FileName(e)))
+            .Select(e => e.StartsWith("http://") || e.StartsWith("https://") ? e : Take(FileName(e)))
             .Where(e => e != null));
+
+        // Same-named uploads are matched in the order they came, each once.
+        string Take(string name)
+        {
+            var i = Uploads.FindIndex(u => string.Equals(u.Name, name, StringComparison.OrdinalIgnoreCase));
+            if (i < 0) return null;
+            var url = Uploads[i].Url;
+            Uploads.RemoveAt(i);
+            return url;
+        }
 
         public static string FileName(string path) => Path.GetFileName(path.Replace('\\', '/'));
     }
@@ -96,7 +106,7 @@ namespace ZENTETOR.Server
                 State.Users.Add(new User
                 {
                     Id = State.NextId++, Account = r["phone"], Name = r["phone"], Phone = r["phone"], Password = r["password"],
-                    ServiceArea = r["serviceArea"], ServiceAreaCode = r["serviceAreaCode"], Photo = r.Uploads.Values.FirstOrDefault() ?? "",
+                    ServiceArea = r["serviceArea"], ServiceAreaCode = r["serviceAreaCode"], Photo = r.Uploads.FirstOrDefault().Url ?? "",
                     FixedRole = 10, RoleName = State.RoleNames[10], MemberType = 0, MemberTypeName = "普通会员"
                 });
                 return Ok("注册成功，请登录");
@@ -262,7 +272,6 @@ namespace ZENTETOR.Server
             reg.Contact = r["Contact"];
             reg.Phone = r["Phone"];
             reg.IdCard = r["IdCard"];
-            reg.IdCardImage = r.Images("IdCardImage");
             reg.Certificate = r.Images("Certificate");
             reg.Address = r["Address"];
             reg.ServiceArea = r["ServiceArea"];
@@ -271,6 +280,7 @@ namespace ZENTETOR.Server
             reg.InstallScope = r["InstallScope"];
             reg.Type = r.Int("Type");
             reg.Photos = r.Images("Photos");
+            reg.IdCardImage = r.Images("IdCardImage"); // after Certificate and Photos: the order the apps send the uploads in
             reg.Products = r["Products"];
             reg.ProductImage = r.Images("ProductImage");
             reg.AuditStatus = 1;
@@ -321,7 +331,7 @@ namespace ZENTETOR.Server
                 Directory.CreateDirectory(Path.Combine(State.UploadDir, n.ToString()));
                 await using (var stream = File.Create(Path.Combine(State.UploadDir, n.ToString(), name)))
                     await file.CopyToAsync(stream);
-                req.Uploads[name] = $"{req.BaseUrl}files/{n}/{Uri.EscapeDataString(name)}";
+                req.Uploads.Add((name, $"{req.BaseUrl}files/{n}/{Uri.EscapeDataString(name)}"));
             }
         }
 

@@ -102,12 +102,15 @@ namespace ZENTETOR.APP.Tests
             Run("tap 发布施工任务");
             WaitFor("住宅");
             Fill("施工需求" + phone, "门窗安装", "住宅");
+            Answer($"{NewFile("same.png")};{NewFile("same.png")}");
+            Run("tap PickPhotoButton");
+            Wait(() => Form.Images.Count == 3, "two photos of one name");
             Answer("y");
             Run("tap SubmitButton");
             WaitOutput("发布成功");
             WaitFor("完善个人信息后成为VIP会员就可以发布任务");
             task = TasksOf(phone).Single(t => t.TaskType == 2);
-            Assert.Equal(("11", "21"), (task.ServiceScope, task.InstallScope));
+            Assert.Equal(("11", "21", 3), (task.ServiceScope, task.InstallScope, task.Images.Split(',').Distinct().Count()));
 
             Run("tab 0");
             WaitFor("施工需求" + phone);
@@ -148,7 +151,7 @@ namespace ZENTETOR.APP.Tests
             var phone = StartAs(30);
             long userId;
             lock (State.Sync) userId = State.Users.Single(u => u.Phone == phone).Id;
-            var task = AddTask(userId, 2, "待改需求" + phone);
+            var task = AddTask(userId, 2, "待改需求" + phone, owner: true);
             var manufacturer = AddTask(userId, 1, "厂家需求" + phone);
 
             Run("tab 2");
@@ -162,7 +165,7 @@ namespace ZENTETOR.APP.Tests
             Run("tap SubmitButton");
             WaitOutput("修改成功");
             var saved = Assert.Single(TasksOf(phone), t => t.TaskType == 2);
-            Assert.Equal((task.Id, "改后需求", TestHost.Server + "adverts/advert1.png"), (saved.Id, saved.Requirement, saved.Images));
+            Assert.Equal((task.Id, "改后需求", TestHost.Server + "adverts/advert1.png", "联系人A", "13900000000"), (saved.Id, saved.Requirement, saved.Images, saved.Contact, saved.Phone));
 
             Run("tab 0");
             Run("tap 厂家需求" + phone);
@@ -171,14 +174,14 @@ namespace ZENTETOR.APP.Tests
             Assert.IsType<ManufacturerReleasePage>(Ui(() => Top));
         }
 
-        static TaskItem AddTask(long userId, int type, string requirement)
+        static TaskItem AddTask(long userId, int type, string requirement, bool owner = false)
         {
             lock (State.Sync)
             {
                 var task = new TaskItem
                 {
                     Id = State.NextId++, TaskNo = "RW" + type, TaskType = type, Status = 2, Role = 30, UserId = userId,
-                    Area = "北京市,北京市,东城区", AreaCode = "110000,110100,110101", Contact = "联系人A", Phone = "13900000000",
+                    Area = "北京市,北京市,东城区", AreaCode = "110000,110100,110101", Contact = "联系人A", Phone = "13900000000", Owner = owner,
                     ServiceScope = "11", InstallScope = "21", Requirement = requirement, ManufacturerContent = "厂家概述" + requirement.Substring(4),
                     RequiredTime = new DateTime(2027, 1, 5), PublishDate = DateTime.Now, LastModufyDate = DateTime.Now,
                     Images = TestHost.Server + "adverts/advert1.png",

@@ -96,7 +96,7 @@ namespace ZENTETOR.APP.Tests
             {
                 [1] = new[] { "厂家任务", "厂家概述1" },
                 [2] = new[] { "施工任务", "门窗加工", "住宅" },
-                [3] = new[] { "加工任务", "住宅" },
+                [3] = new[] { "加工任务", "服务范围", "门窗加工" },
             };
             foreach (var (type, req) in reqs)
             {
@@ -117,6 +117,8 @@ namespace ZENTETOR.APP.Tests
             Ui(() => FindAll<SfEffectsView>(info).Single(e => e.BindingContext is Models.Client.ImageItemModel).SendTouchUp());
             var popup = WaitPage<ZENTETOR.APP.Controls.ShowImagePopupPage>();
             Assert.False(Ui(() => popup.FindByName<View>("deleteButton").IsVisible));
+            Run("back");
+            WaitPage<ImplementTeamTaskInfoPage>();
         }
 
         [Fact]
@@ -243,7 +245,7 @@ namespace ZENTETOR.APP.Tests
         }
 
         [Fact]
-        public void ChangingTab_ReturnsEveryStackToItsRoot()
+        public void ChangingTab_ReturnsEveryStackToItsRoot_WhichAppearsWhenItsTabIsShown()
         {
             StartApp();
             var poster = LoginAs(NewPhone(), Pw);
@@ -251,11 +253,16 @@ namespace ZENTETOR.APP.Tests
             Publish(poster, 2, req);
             StartAs(NewPhone());
             WaitFor(req);
+            var home = WaitPage<HomePage>();
+            var appeared = 0;
+            Ui(() => home.Appearing += (s, e) => appeared++);
             Run("tap " + req);
             WaitPage<ImplementTeamTaskInfoPage>();
             Run("tab 3");
+            WaitFor("个人信息");
+            var before = Ui(() => appeared);
             Run("tab 0");
-            WaitPage<HomePage>();
+            Wait(() => appeared == before + 1, "the home page appearing when its tab is shown");
             Assert.All(Ui(() => ((TabbedPage)Application.Current.MainPage).Children.Cast<NavigationPage>().Select(n => n.Navigation.NavigationStack.Count).ToList()),
                 count => Assert.Equal(1, count));
         }

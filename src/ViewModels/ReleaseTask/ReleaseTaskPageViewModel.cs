@@ -455,8 +455,8 @@ namespace ZENTETOR.APP.ViewModels.ReleaseTask
                     DataModel.RequiredTime.Value = response.Data.RequiredTime;
                     DataModel.Requirement.Value = response.Data.Requirement;
                     DataModel.Images.Value = response.Data.Images;
-                    DataModel.Contact.Value = response.Data.Contact;
                     DataModel.Owner.Value = response.Data.Owner;
+                    DataModel.Contact.Value = response.Data.Contact;
                     DataModel.Phone.Value = response.Data.Phone;
                     DataModel.Status.Value = response.Data.Status;
                     DataModel.UserId = response.Data.UserId;

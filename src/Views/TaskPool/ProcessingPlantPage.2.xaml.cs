@@ -27,7 +27,7 @@ namespace ZENTETOR.APP.Views.TaskPool
             stackLayout.Children.Add(CreateInfoGrid("任务编号", CreateValueLabel("DataModel.TaskNo", null)));
             stackLayout.Children.Add(CreateSeparator());
 
-            stackLayout.Children.Add(CreateInfoGrid("安装范围", CreateValueLabel("DataModel.InstallScopeText", null)));
+            stackLayout.Children.Add(CreateInfoGrid("服务范围", CreateValueLabel("DataModel.ServiceScopeText", null)));
             stackLayout.Children.Add(CreateSeparator());
 
             stackLayout.Children.Add(CreateInfoGrid("区域", CreateValueLabel("DataModel.Area", "TaskPoolAreaConverter")));
