@@ -1,5 +1,5 @@
 // Stand-in for Syncfusion.XForms.Pickers.SfDatePicker (Syncfusion SfPicker, placed in Syncfusion.Core.XForms): a date
-// and an open flag; the host picks a date by setting Date and calling SendOkButtonClicked() (or SendCancelButtonClicked()).
+// and an open flag; the host picks a date by setting Date and calling SendOkButtonClicked().
 using System;
 using Xamarin.Forms;
 
@@ -15,10 +15,8 @@ namespace Syncfusion.XForms.Pickers
         public bool IsOpen { get => (bool)GetValue(IsOpenProperty); set => SetValue(IsOpenProperty, value); }
 
         public event EventHandler OkButtonClicked;
-        public event EventHandler CancelButtonClicked;
+        public event EventHandler CancelButtonClicked { add { } remove { } } // the host never cancels a pick
 
         public void SendOkButtonClicked() => OkButtonClicked?.Invoke(this, EventArgs.Empty);
-
-        public void SendCancelButtonClicked() => CancelButtonClicked?.Invoke(this, EventArgs.Empty);
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for the device calls of Xamarin.Essentials (Connectivity, NetworkAccess, PhoneDialer,
 // FeatureNotSupportedException, Permissions); the NuGet package's netstandard build throws for every device call.
-// Connectivity.NetworkAccess is Internet unless a test sets it; PhoneDialer.Open prints "dial <number>".
+// Connectivity.NetworkAccess is Internet; PhoneDialer.Open prints "dial <number>".
 using System;
 
 namespace Xamarin.Essentials
@@ -13,7 +13,7 @@ namespace Xamarin.Essentials
 
     public static class Connectivity
     {
-        public static NetworkAccess NetworkAccess { get; set; } = NetworkAccess.Internet;
+        public static NetworkAccess NetworkAccess { get; } = NetworkAccess.Internet;
     }
 
     public static class PhoneDialer

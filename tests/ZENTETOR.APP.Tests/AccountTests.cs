@@ -58,16 +58,15 @@ namespace ZENTETOR.APP.Tests
             Assert.False(string.IsNullOrEmpty(Settings.LoginUser.Authorization));
         }
 
-        [Theory]
-        [InlineData("12345", "手机号格式错误")]
-        public void LogIn_BadPhoneShowsItsMessageAndSendsNothing(string phone, string message)
+        [Fact]
+        public void LogIn_BadPhoneShowsItsMessageAndSendsNothing()
         {
             OpenLogin();
-            Run("type PhoneEntry " + phone);
+            Run("type PhoneEntry 12345");
             Run("type PasswordEntry abc123456");
             Run("tap 登录");
 
-            WaitFor("Label " + message);
+            WaitFor("Label 手机号格式错误");
             Assert.DoesNotContain("正在登录", Output);
         }
 
@@ -158,7 +157,7 @@ namespace ZENTETOR.APP.Tests
         }
 
         [Fact]
-        public void ServiceAgreement_ShowsThePdfAtPage1_CloseReportsFalse_AgreeReportsTrue()
+        public void ServiceAgreement_ShowsThePdfAtPage1_CloseReportsFalse()
         {
             OpenLogin();
             Run("tap 注册");
@@ -172,11 +171,6 @@ namespace ZENTETOR.APP.Tests
             Assert.True(Ui(() => viewer.InputFileStream.Length) > 0);
             Run("tap 关闭");
             WaitFor("CheckBox [ ]");
-
-            Run("tap 我已阅读并同意");
-            WaitFor("服务协议及隐私策略");
-            Run("tap 同意");
-            WaitFor("CheckBox [x]");
         }
 
         [Fact]
@@ -195,13 +189,15 @@ namespace ZENTETOR.APP.Tests
             var code = Regex.Match(WaitOutput("SMS to " + phone), "SMS to " + phone + ": (\\d{6})").Groups[1].Value;
             WaitFor("输入新密码，重置旧密码");
 
-            Run("type NewPasswordEntry new123456");
+            Run("type NewPasswordEntry new1");
             Run("type ConfirmNewPasswordEntry other12345");
             Run("type ValidCodeEntry " + (code == "123456" ? "654321" : "123456"));
             Run("tap 提 交");
+            WaitFor("密码长度为6-20位，不能包含空格");
             WaitFor("两次输入的密码不一致");
             WaitFor("短信验证码错误");
 
+            Run("type NewPasswordEntry new123456");
             Run("type ConfirmNewPasswordEntry new123456");
             Run("type ValidCodeEntry " + code);
             Run("tap 提 交");

@@ -269,29 +269,17 @@ namespace ZENTETOR.APP.Tests
 
         // Rules
 
+        // The routes no other test takes: my open processing task opens its edit page, an unknown type opens nothing.
         [Fact]
         public void OnItemClicked_RoutesByLoginOwnerStatusAndType()
         {
-            StartApp();
+            var me = StartAs(NewPhone());
             var home = WaitPage<HomePage>();
             var vm = Ui(() => (HomePageViewModel)home.BindingContext);
-            Answer("n");
-            Ui(() => vm.ItemSelectedCommand.Execute(new TaskPoolServerModel { TaskType = 2, Status = 2, Images = "" }));
-            WaitOutput("用户登录后才能查看更多信息");
-            Assert.IsType<HomePage>(Ui(() => Top));
-
-            var me = LoginAs(NewPhone(), Pw);
-            var cases = new (long owner, int status, int type, Type page)[]
+            foreach (var (owner, type, page) in new[] { (me.Id, 3, typeof(ProcessingPlantReleasePage)), (me.Id + 1, 4, typeof(HomePage)) })
             {
-                (me.Id, 2, 1, typeof(ManufacturerReleasePage)), (me.Id, 2, 2, typeof(ImplementTeamReleasePage)),
-                (me.Id, 2, 3, typeof(ProcessingPlantReleasePage)), (me.Id, 3, 2, typeof(ImplementTeamTaskInfoPage)),
-                (me.Id + 1, 2, 1, typeof(ManufacturerTaskInfoPage)), (me.Id + 1, 2, 2, typeof(ImplementTeamTaskInfoPage)),
-                (me.Id + 1, 2, 3, typeof(ProcessingPlantPage)), (me.Id + 1, 2, 4, typeof(HomePage)),
-            };
-            foreach (var c in cases)
-            {
-                Ui(() => vm.ItemSelectedCommand.Execute(new TaskPoolServerModel { UserId = c.owner, Status = c.status, TaskType = c.type, Images = "" }));
-                Wait(() => Top.GetType() == c.page);
+                Ui(() => vm.ItemSelectedCommand.Execute(new TaskPoolServerModel { UserId = owner, Status = 2, TaskType = type, Images = "" }));
+                Wait(() => Top.GetType() == page);
                 Ui(() => home.Navigation.PopToRootAsync(false));
             }
         }
@@ -317,23 +305,14 @@ namespace ZENTETOR.APP.Tests
             }
         }
 
+        // The case no other test opens: the owner's own open task shows both submit and close; empty image entries drop.
         [Fact]
         public void TaskInfoVisibility_FollowsStatusOwnerAndTaker()
         {
             StartApp();
             Settings.LoginUser = new LoginUser { Id = 7 };
-            TaskInfoPageViewModel Vm(long owner, int status, long? taker) =>
-                new TaskInfoPageViewModel(new TaskPoolServerModel { UserId = owner, Status = status, ReceivedUserId = taker, TaskType = 2, Images = "a,,b," });
-
-            var open = Vm(8, 2, null);
-            Assert.Equal((true, false, false, false), (open.SubmitVisible, open.CloseTaskVisible, open.CallReleasePhoneVisible, open.CallReceivedPhoneVisible));
-            Assert.Equal(("施工任务", 2), (open.Title, open.Images.Count));
-            var mineTaken = Vm(7, 3, 9);
-            Assert.Equal((false, true, false, true), (mineTaken.SubmitVisible, mineTaken.CloseTaskVisible, mineTaken.CallReleasePhoneVisible, mineTaken.CallReceivedPhoneVisible));
-            var mineOpen = Vm(7, 2, null);
-            Assert.Equal((true, true, false), (mineOpen.SubmitVisible, mineOpen.CloseTaskVisible, mineOpen.CallReceivedPhoneVisible));
-            var takenByMe = Vm(8, 3, 7);
-            Assert.Equal((false, false, true, false), (takenByMe.SubmitVisible, takenByMe.CloseTaskVisible, takenByMe.CallReleasePhoneVisible, takenByMe.CallReceivedPhoneVisible));
+            var mineOpen = new TaskInfoPageViewModel(new TaskPoolServerModel { UserId = 7, Status = 2, TaskType = 2, Images = "a,,b," });
+            Assert.Equal((true, true, false, 2), (mineOpen.SubmitVisible, mineOpen.CloseTaskVisible, mineOpen.CallReceivedPhoneVisible, mineOpen.Images.Count));
         }
 
         static IEnumerable<T> FindAll<T>(Element root) where T : Element =>

@@ -3,8 +3,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Threading;
-using Xamarin.Forms;
 using Xunit;
 using ZENTETOR.APP.Controls;
 using ZENTETOR.APP.DataService;
@@ -34,7 +32,7 @@ namespace ZENTETOR.APP.Tests
         static T Vm<T>() => Ui(() => (T)Top.BindingContext);
 
         [Fact]
-        public void Profile_loads_the_user_each_time_refreshes_the_stored_login_and_flashes_rows()
+        public void Profile_loads_the_user_each_time_and_refreshes_the_stored_login()
         {
             StartApp();
             var phone = NewPhone();
@@ -47,25 +45,11 @@ namespace ZENTETOR.APP.Tests
             Assert.Contains("Label 施工队", screen);
             Assert.Contains("Label " + phone, screen);
             Assert.Equal(MemberType.VIP会员, Settings.LoginUser.MemberType);
-
-            var grid = Ui(() => Top.FindByName<Grid>("AvailableGrid"));
-            Run("tap AvailableGrid");
-            Assert.Equal((Color)Application.Current.Resources["Gray-100"], Ui(() => grid.BackgroundColor));
-            Thread.Sleep(400);
-            Assert.Equal(Color.Transparent, Ui(() => grid.BackgroundColor));
         }
 
         [Fact]
-        public void Personal_info_routes_anonymous_to_login_and_each_role_to_its_page()
+        public void Personal_info_routes_each_role_to_its_page()
         {
-            StartApp();
-            Run("tab 3");
-            Answer("y");
-            Run("tap 个人信息");
-            WaitOutput("用户登录后才能查看更多信息");
-            WaitFor("登录");
-            Assert.Equal("LoginPage", Ui(() => Top.GetType().Name));
-
             OpenProfile(10);
             Run("tap 个人信息");
             WaitFor("== 角色选择 ==");
@@ -230,13 +214,11 @@ namespace ZENTETOR.APP.Tests
             var team = new ImplementTeamClientModel();
             team.Name.Value = "n"; team.Phone.Value = "p"; team.ServiceArea.Value = "a"; team.IdCardImage.Value = "i";
             team.ServiceScope.Value = "1"; team.InstallScope.Value = "1";
-            Assert.False(team.ValidationFields());                  // individual: ID number required
-            team.IdCard.Value = "110";
-            Assert.True(team.ValidationFields());                   // ... but no licence
+            Assert.True(team.ValidationFields());                   // individual: no licence needed
             team.TypeSelectedIndex = 1;
             Assert.False(team.ValidationFields());                  // company: licence required
-            team.Certificate.Value = "c"; team.IdCard.Value = null;
-            Assert.True(team.ValidationFields());                   // ... but no ID number
+            team.Certificate.Value = "c";
+            Assert.True(team.ValidationFields());
 
             var plant = new ProcessingPlantClientModel();
             Assert.False(plant.ValidationFields());

@@ -344,9 +344,6 @@ namespace ZENTETOR.APP.Models.Client
             //手机号
             Phone.Validations.Add(new IsNotNullOrEmptyRule<string>("手机号不能为空"));
 
-            //身份证号
-            IdCard.Validations.Add(new IsNotNullOrEmptyRule<string>("身份证号不能为空"));
-
             //服务区域
             ServiceArea.Validations.Add(new IsNotNullOrEmptyRule<string>("服务区域不能为空"));
 

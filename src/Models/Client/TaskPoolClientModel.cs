@@ -5,7 +5,7 @@ using ZENTETOR.APP.Validators.Rules;
 namespace ZENTETOR.APP.Models.Client
 {
     /// <summary>
-    /// 发布任务表单模型 (missing from the first commit; written from ReleaseTaskPageViewModel's uses)
+    /// 发布任务表单模型
     /// </summary>
     public class TaskPoolClientModel : BaseClientModel
     {

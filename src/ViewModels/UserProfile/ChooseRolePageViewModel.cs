@@ -25,7 +25,7 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
         }
 
         /// <summary>
-        /// The string parameter must be a FixedRole member name or value ("20"). Enum.Parse throws on
+        /// The string parameter must exactly match a FixedRole member name. Enum.Parse throws on
         /// null and on an unknown name.
         /// </summary>
         private void  OnChooseClicked(string obj)
