@@ -6,6 +6,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Text;
 using System.Threading;
+using Microsoft.AspNetCore.Builder;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using Xamarin.Forms;
@@ -24,7 +25,7 @@ namespace ZENTETOR.APP.Tests
         static readonly TextWriter writer = TextWriter.Synchronized(new StringWriter(output));
         static readonly HostInput input = new HostInput();
         static readonly HttpClient http = new HttpClient();
-        static int phones;
+        static int phones, requests;
 
         /// <summary>The in-process server's base address, ending with '/'.</summary>
         public static readonly string Server = StartServer();
@@ -37,6 +38,12 @@ namespace ZENTETOR.APP.Tests
             Console.SetOut(writer);
             Console.SetIn(input);
             var server = ServerApp.Create("http://127.0.0.1:0");
+            server.Use(async (context, next) =>
+            {
+                Interlocked.Increment(ref requests);
+                try { await next(); }
+                finally { Interlocked.Decrement(ref requests); }
+            });
             server.StartAsync().Wait();
             return server.Urls.First().TrimEnd('/') + "/";
         }
@@ -63,15 +70,15 @@ namespace ZENTETOR.APP.Tests
             return app;
         }
 
-        // Waits until screen and output stay the same for 250 ms (at most 3 s): the app's replies still in flight act
-        // on Settings, so an app finishes its work before the next one starts.
+        // Waits until screen and output stay the same, with no request at the server, for 250 ms (at most 3 s): the
+        // app's later requests read the token from Settings, so an app finishes its work before the next one starts.
         static void Settle()
         {
             string last = null;
             for (int stable = 0, tries = 0; stable < 5 && tries < 60; tries++, Thread.Sleep(50))
             {
                 var now = ScreenText + Output;
-                stable = now == last ? stable + 1 : 0;
+                stable = now == last && Volatile.Read(ref requests) == 0 ? stable + 1 : 0;
                 last = now;
             }
         }
