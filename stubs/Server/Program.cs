@@ -3,6 +3,7 @@
 // the agreement files and advert images. It also does the back office's part: it prints each SMS it would
 // send and approves a role registration at once.
 using System.Globalization;
+using System.Security.Cryptography;
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
@@ -113,13 +114,18 @@ namespace ZENTETOR.Server
             });
             Api("POST", "/api/auth/checkPhone", false, r =>
                 FindUser(r["phone"]) == null ? Fail("该手机号尚未注册") : Ok("手机号验证通过"));
+            // The server makes the reset code and texts it; a reset needs that code back.
             Api("POST", "/api/auth/sendResetPasswordCode", false, r =>
-                FindUser(r["phone"]) == null ? Fail("该手机号尚未注册") : SendSms(r["phone"], r["code"]));
+                FindUser(r["phone"]) == null ? Fail("该手机号尚未注册")
+                    : SendSms(r["phone"], State.ResetCodes[r["phone"]] = RandomNumberGenerator.GetInt32(100000, 1000000).ToString()));
             Api("POST", "/api/auth/resetPassword", false, r =>
             {
                 var user = FindUser(r["phone"]);
                 if (user == null)
                     return Fail("该手机号尚未注册");
+                if (!State.ResetCodes.TryGetValue(user.Phone, out var code) || code != r["code"])
+                    return Fail("短信验证码错误");
+                State.ResetCodes.Remove(user.Phone);
                 user.Password = r["password"];
                 return Ok("密码重置成功，请使用新密码登录");
             });

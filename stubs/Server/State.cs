@@ -86,6 +86,8 @@ namespace ZENTETOR.Server
         public static readonly object Sync = new object();
         public static readonly List<User> Users = new List<User>();
         public static readonly Dictionary<string, long> Tokens = new Dictionary<string, long>();
+        /// <summary>The last password-reset code texted to each phone, until a reset uses it.</summary>
+        public static readonly Dictionary<string, string> ResetCodes = new Dictionary<string, string>();
         public static readonly List<TaskItem> Tasks = new List<TaskItem>();
         /// <summary>Role registrations by role: 20 加工厂, 30 施工队, 40 厂家.</summary>
         public static readonly Dictionary<int, List<Registration>> Registrations = new Dictionary<int, List<Registration>>

@@ -195,10 +195,12 @@ namespace ZENTETOR.APP.Tests
             Run("tap 提 交");
             WaitFor("密码长度为6-20位，不能包含空格");
             WaitFor("两次输入的密码不一致");
-            WaitFor("短信验证码错误");
 
             Run("type NewPasswordEntry new123456");
             Run("type ConfirmNewPasswordEntry new123456");
+            Run("tap 提 交");                  // the server checks the code it texted
+            WaitOutput("[提示] 短信验证码错误");
+            Assert.Contains("输入新密码，重置旧密码", ScreenText);
             Run("type ValidCodeEntry " + code);
             Run("tap 提 交");
             WaitFor("账号登录");

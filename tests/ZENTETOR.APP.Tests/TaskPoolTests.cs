@@ -137,6 +137,10 @@ namespace ZENTETOR.APP.Tests
             Assert.True(Ui(() => vm.IsEmpty2));
 
             Run("tap 我的发布");
+            WebApiClient.BaseUrl = TestHost.Server + "offline/";   // a failed load-more, then a retry
+            Run("scroll lvMyTask");
+            WaitOutput("[提示] 网络请求失败");
+            WebApiClient.BaseUrl = TestHost.Server;
             Run("scroll lvMyTask");
             Wait(() => vm.MyTaskList.Count == 12);
             Assert.Contains("我的任务1\n", ScreenText);

@@ -86,6 +86,7 @@ namespace ZENTETOR.APP.Tests
             Run("tap SubmitButton");
             WaitOutput("验证没用通过，请检查信息是否填写完整。");
             Assert.Contains("公司名称不能为空", ScreenText);
+            Assert.Contains("身份证号不能为空", ScreenText);
             Assert.DoesNotContain("提交成功", Output);
 
             Run("type NameEntry 华东门窗厂");
@@ -214,7 +215,10 @@ namespace ZENTETOR.APP.Tests
             var team = new ImplementTeamClientModel();
             team.Name.Value = "n"; team.Phone.Value = "p"; team.ServiceArea.Value = "a"; team.IdCardImage.Value = "i";
             team.ServiceScope.Value = "1"; team.InstallScope.Value = "1";
-            Assert.True(team.ValidationFields());                   // individual: no licence needed
+            Assert.False(team.ValidationFields());                  // individual: ID number needed
+            Assert.Equal("身份证号不能为空", team.IdCard.Errors.First());
+            team.IdCard.Value = "c";
+            Assert.True(team.ValidationFields());                   // and no licence
             team.TypeSelectedIndex = 1;
             Assert.False(team.ValidationFields());                  // company: licence required
             team.Certificate.Value = "c";

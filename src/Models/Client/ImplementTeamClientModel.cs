@@ -341,6 +341,9 @@ namespace ZENTETOR.APP.Models.Client
             //公司名称
             Name.Validations.Add(new IsNotNullOrEmptyRule<string>("公司名称不能为空"));
 
+            //身份证号
+            IdCard.Validations.Add(new IsNotNullOrEmptyRule<string>("身份证号不能为空"));
+
             //手机号
             Phone.Validations.Add(new IsNotNullOrEmptyRule<string>("手机号不能为空"));
 

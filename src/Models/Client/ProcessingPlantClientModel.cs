@@ -349,9 +349,8 @@ namespace ZENTETOR.APP.Models.Client
             Name = new ValidatableObject<string>();
             Address = new ValidatableObject<string>();
             Certificate = new ValidatableObject<string>();
-            // Contact and IdCard are created here but get no rule in AddValidationRules. Their
-            // Validate results below depend only on whatever the holder does when its rule list is
-            // empty.
+            // Contact is created here but gets no rule in AddValidationRules. Its Validate result
+            // below depends only on whatever the holder does when its rule list is empty.
             Contact = new ValidatableObject<string>();
             IdCard = new ValidatableObject<string>();
             Phone = new ValidatableObject<string>();
@@ -371,9 +370,10 @@ namespace ZENTETOR.APP.Models.Client
         /// </summary>
         public override void AddValidationRules()
         {
-            // Nine fields get a single non-empty rule each. Adding rules again to the same
+            // Ten fields get a single non-empty rule each. Adding rules again to the same
             // holders, without first calling InitializeProperties, would duplicate them.
             Name.Validations.Add(new IsNotNullOrEmptyRule<string>("公司名称不能为空"));
+            IdCard.Validations.Add(new IsNotNullOrEmptyRule<string>("身份证号不能为空"));
             Phone.Validations.Add(new IsNotNullOrEmptyRule<string>("手机号不能为空"));
             Address.Validations.Add(new IsNotNullOrEmptyRule<string>("地址不能为空"));
             ServiceArea.Validations.Add(new IsNotNullOrEmptyRule<string>("服务区域不能为空"));

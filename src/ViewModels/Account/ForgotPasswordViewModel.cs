@@ -1,5 +1,4 @@
 using System;
-using System.Security.Cryptography;
 using System.Text;
 using ZENTETOR.APP.Common;
 using ZENTETOR.APP.DataService;
@@ -63,13 +62,7 @@ namespace ZENTETOR.APP.ViewModels.Account
 
                     if(checkResult)
                     {
-                        byte[] randomBytes = new byte[4];
-                        using (var rng = RandomNumberGenerator.Create())
-                        {
-                            rng.GetBytes(randomBytes);
-                        }
-                        string shortCode = (100000 + (int)(BitConverter.ToUInt32(randomBytes, 0) % 899999u)).ToString();
-                        await ContentPage.Navigation.PushAsync(new Views.Account.ResetPasswordPage(Phone.Value, shortCode));
+                        await ContentPage.Navigation.PushAsync(new Views.Account.ResetPasswordPage(Phone.Value));
                     }
                 }
                 catch (Exception ex)

@@ -9,7 +9,6 @@ using Xamarin.Forms.Internals;
 namespace ZENTETOR.APP.ViewModels.Account
 {
     [Preserve(AllMembers = true)]
-    [QueryProperty("ShortValidCode", "ShortValidCode")]
     public class ResetPasswordViewModel : BaseViewModel
     {
         public ResetPasswordViewModel()
@@ -20,8 +19,6 @@ namespace ZENTETOR.APP.ViewModels.Account
 
         ValidatablePair<string> _password;
         ValidatableObject<string> _vcode;
-
-        string _shortValidCode;
 
         Command submitCommand;
 
@@ -80,11 +77,13 @@ namespace ZENTETOR.APP.ViewModels.Account
                 OnPropertyChanged();
             }
         }
+        /// <summary>
+        /// The server makes the code and texts it to the phone; the reset sends it back.
+        /// </summary>
         public async void SendResetPasswordCode()
         {
             var checkResult = await WebApiClient.CheckResponse(await WebApiClient.PostAllowAnonymous<string>("/api/auth/sendResetPasswordCode",
                new RestSharp.JsonParameter("phone", Phone),
-               new RestSharp.JsonParameter("code", ShortValidCode),
                new RestSharp.JsonParameter("securityCode", "SECURITY_CODE_PLACEHOLDER")));
         }
         public ValidatableObject<string> VCode
@@ -98,30 +97,6 @@ namespace ZENTETOR.APP.ViewModels.Account
                 if (_vcode == value)
                     return;
                 SetProperty(ref _vcode, value);
-            }
-        }
-
-        public string ShortValidCode
-        {
-            get
-            {
-                return _shortValidCode;
-            }
-            set
-            {
-                if (string.Equals(_shortValidCode, value, StringComparison.Ordinal))
-                    return;
-
-                SetProperty(ref _shortValidCode, value);
-
-                foreach (var item in VCode.Validations)
-                {
-                    if (item is IsValidEqualsRule<string>)
-                    {
-                        (item as IsValidEqualsRule<string>).EqualValue = value;
-                        break;
-                    }
-                }
             }
         }
 
@@ -150,7 +125,6 @@ namespace ZENTETOR.APP.ViewModels.Account
             this.Password.Item2.Validations.Add(new IsValidMatchRule<string>(this.Password.Item1, "两次输入的密码不一致"));
 
             this.VCode.Validations.Add(new IsNotNullOrEmptyRule<string>("短信验证码不能为空"));
-            this.VCode.Validations.Add(new IsValidEqualsRule<string>(this.ShortValidCode, "短信验证码错误"));
         }
 
         private async void SubmitClicked(object obj)
@@ -164,6 +138,7 @@ namespace ZENTETOR.APP.ViewModels.Account
                     var response = await WebApiClient.PostAllowAnonymous<string>("/api/auth/resetPassword",
                         new RestSharp.JsonParameter("phone", Phone),
                         new RestSharp.JsonParameter("password", Password.Item1.Value),
+                        new RestSharp.JsonParameter("code", VCode.Value),
                         new RestSharp.JsonParameter("securityCode", "SECURITY_CODE_PLACEHOLDER"));
 
                     var checkResult = await WebApiClient.CheckResponse(response);

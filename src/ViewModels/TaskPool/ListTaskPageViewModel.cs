@@ -358,6 +358,8 @@ namespace ZENTETOR.APP.ViewModels.TaskPool
                 {
                     PageIndex3++;
                     var data = await GetDontTaskPoolData();
+                    if (data.Count == 0)
+                        PageIndex3--;
                     foreach (var item in data)
                     {
                         DontTaskList.Add(item);
@@ -386,6 +388,8 @@ namespace ZENTETOR.APP.ViewModels.TaskPool
                 {
                     PageIndex2++;
                     var data = await GetReceivedTaskPoolData();
+                    if (data.Count == 0)
+                        PageIndex2--;
                     foreach (var item in data)
                     {
                         ReceivedTaskList.Add(item);
@@ -692,10 +696,13 @@ namespace ZENTETOR.APP.ViewModels.TaskPool
                 try
                 {
                     // The page number goes up before the fetch, so the request asks for the next
-                    // page. With PageSize 10 and a reload starting at page 0, the first load-more
+                    // page, and back down when no row came (a failed fetch), so a retry asks for it
+                    // again. With PageSize 10 and a reload starting at page 0, the first load-more
                     // asks for page 1.
                     PageIndex++;
                     var data = await GetMyTaskPoolData();
+                    if (data.Count == 0)
+                        PageIndex--;
                     foreach (var item in data)
                     {
                         MyTaskList.Add(item);

@@ -26,17 +26,16 @@ namespace ZENTETOR.APP.Views.Account
         }
 
 
-        public ResetPasswordPage(string phone, string code) : this()
+        public ResetPasswordPage(string phone) : this()
         {
             // The view model is set only by the XAML that InitializeComponent loads through
-            // this(); if the binding context is not a ResetPasswordViewModel, the phone and code
-            // are silently ignored and no reset code is sent.
+            // this(); if the binding context is not a ResetPasswordViewModel, the phone is
+            // silently ignored and no reset code is sent.
             var viewModel = this.BindingContext as ResetPasswordViewModel;
             if (viewModel != null)
             {
-                // Both values are assigned before SendResetPasswordCode, which is called from the
+                // The phone is assigned before SendResetPasswordCode, which is called from the
                 // constructor as soon as the page is built.
-                viewModel.ShortValidCode = code;
                 viewModel.Phone = phone;
                 viewModel.SendResetPasswordCode();
             }
