@@ -1,3 +1,4 @@
+using Acr.UserDialogs;
 using Syncfusion.XForms.Buttons;
 using System;
 using ZENTETOR.APP.Common;
@@ -17,6 +18,9 @@ namespace ZENTETOR.APP.Views.Account
     public partial class LoginPage : ContentPage
     {
         // 登陆页面
+        /// <summary>
+        /// Needs no setup beyond the XAML; the sign-in page's behaviour comes from its markup.
+        /// </summary>
         public LoginPage()
         {
             InitializeComponent();

@@ -10,6 +10,7 @@ namespace ZENTETOR.APP.Views.Account
 {
     /// <summary>
     /// 密码重置页面
+    /// Code-behind for the reset-password page; layout and bindings are defined in XAML.
     /// </summary>
     [Xamarin.Forms.Internals.Preserve(AllMembers = true)]
     [XamlCompilation(XamlCompilationOptions.Compile)]

@@ -1,5 +1,5 @@
-using ZENTETOR. APP.ViewModels;
-using ZENTETOR. APP.ViewModels.Account;
+using ZENTETOR.APP.ViewModels;
+using ZENTETOR.APP.ViewModels.Account;
 using Plugin.Media;
 using Plugin.Media.Abstractions;
 using ZENTETOR.APP.Common;

@@ -1,5 +1,8 @@
 using System;
 using Acr.UserDialogs;
+using Syncfusion.ListView.XForms;
+using ZENTETOR.APP.Models;
+using ZENTETOR.APP.ViewModels;
 using ZENTETOR.APP.DataService;
 using ZENTETOR.APP.ViewModels.TaskPool;
 using Xamarin.Forms;
