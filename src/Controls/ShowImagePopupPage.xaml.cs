@@ -18,7 +18,7 @@ namespace ZENTETOR.APP.Controls
         public ShowImagePopupPage()
         {
             InitializeComponent();
-            var viewModel = new ShowImagePageViewMode();
+            var viewModel = new ShowImagePageViewModel();
             viewModel.ContentPage = this;
             BindingContext = viewModel;
         }
@@ -42,12 +42,12 @@ namespace ZENTETOR.APP.Controls
         protected override void OnAppearing()
         {
             base.OnAppearing();
-            if (BindingContext is ShowImagePageViewMode viewMode)
+            if (BindingContext is ShowImagePageViewModel viewModel)
             {
                 // Set on every appearing, so the picture comes back after a disappearing cleared
                 // it. Only the constructor taking an item sets imageItem; when opened through the
                 // parameterless one, this reads from null.
-                viewMode.ImagePath = imageItem.Path;
+                viewModel.ImagePath = imageItem.Path;
             }
         }
 
@@ -55,11 +55,11 @@ namespace ZENTETOR.APP.Controls
         {
             base.OnDisappearing();
 
-            if (BindingContext is ShowImagePageViewMode viewMode)
+            if (BindingContext is ShowImagePageViewModel viewModel)
             {
                 // Clearing the source lets the image view drop the picture while the popup is
                 // hidden.
-                viewMode.ImagePath = null;
+                viewModel.ImagePath = null;
             }
         }
     }

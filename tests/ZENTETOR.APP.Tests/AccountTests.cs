@@ -1,4 +1,4 @@
-// Account jobs (issue 4): log in, restart, exit, agreements, sign up, service agreement, forgot/reset password,
+// Account: log in, restart, exit, agreements, sign up, service agreement, forgot/reset password,
 // log out, anonymous prompt and session expiry, driven through the running app against the in-process server.
 using System.Net.Http;
 using System.Text;
@@ -180,11 +180,11 @@ namespace ZENTETOR.APP.Tests
             OpenLogin();
             Run("tap 忘记密码");
             WaitFor("重置你的密码?");
-            Run("type NameEntry " + NewPhone());
+            Run("type PhoneEntry " + NewPhone());
             Run("tap 发送");
             WaitOutput("[提示] 该手机号尚未注册");
 
-            Run("type NameEntry " + phone);
+            Run("type PhoneEntry " + phone);
             Run("tap 发送");
             var code = Regex.Match(WaitOutput("SMS to " + phone), "SMS to " + phone + ": (\\d{6})").Groups[1].Value;
             WaitFor("输入新密码，重置旧密码");

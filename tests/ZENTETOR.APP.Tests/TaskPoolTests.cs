@@ -18,10 +18,10 @@ using static ZENTETOR.APP.Tests.TestHost;
 
 namespace ZENTETOR.APP.Tests
 {
-    /// <summary>Home page, task lists, task details and the task actions (issue: home and task pool jobs).</summary>
+    /// <summary>Home page, task lists, task details and the task actions.</summary>
     public class TaskPoolTests
     {
-        const string Pw = "pw123456";
+        const string Password = "pw123456";
 
         // Publishes an open task over the server's HTTP API as the owner; returns its id.
         static long Publish(LoginUser owner, int type, string requirement)
@@ -56,7 +56,7 @@ namespace ZENTETOR.APP.Tests
         static LoginUser StartAs(string phone)
         {
             StartApp();
-            var user = LoginAs(phone, Pw);
+            var user = LoginAs(phone, Password);
             StartApp(keepData: true);
             return user;
         }
@@ -65,7 +65,7 @@ namespace ZENTETOR.APP.Tests
         public void Home_WithoutLogin_ShowsAdvertsAndOpenTasks_PullReloads_TapAsksToLogin()
         {
             StartApp();
-            var poster = LoginAs(NewPhone(), Pw);
+            var poster = LoginAs(NewPhone(), Password);
             var first = Unique("首页任务");
             Publish(poster, 2, first);
             StartApp();
@@ -88,7 +88,7 @@ namespace ZENTETOR.APP.Tests
         public void TaskInfo_ShowsEachTypesDetails_AndPhotoOpensWithoutDelete()
         {
             StartApp();
-            var poster = LoginAs(NewPhone(), Pw);
+            var poster = LoginAs(NewPhone(), Password);
             var reqs = new[] { 1, 2, 3 }.Select(type => (type, req: Unique("详情" + type))).ToList();
             foreach (var (type, req) in reqs) Publish(poster, type, req);
             StartAs(NewPhone());
@@ -147,7 +147,7 @@ namespace ZENTETOR.APP.Tests
             Assert.False(Ui(() => vm.LoadMoreCommand.CanExecute(null)));
 
             Publish(me, 3, "我的任务13");
-            Run("pull MyListView");
+            Run("pull myTaskRefresh");
             WaitFor("我的任务13");
             Assert.Equal(10, Ui(() => vm.MyTaskList.Count));
         }
@@ -156,7 +156,7 @@ namespace ZENTETOR.APP.Tests
         public void AcceptTask_LeavesOpenList_ShowsInTakersList_AndPosterSeesTaker()
         {
             StartApp();
-            var poster = LoginAs(NewPhone(), Pw);
+            var poster = LoginAs(NewPhone(), Password);
             var req = Unique("接单任务");
             var id = Publish(poster, 2, req);
             var taker = StartAs(NewPhone());
@@ -175,7 +175,7 @@ namespace ZENTETOR.APP.Tests
             Assert.DoesNotContain(Ui(() => vm.DontTaskList.ToList()), t => t.Id == id);
 
             StartApp();
-            LoginAs(poster.Phone, Pw);
+            LoginAs(poster.Phone, Password);
             StartApp(keepData: true);
             Run("tab 2");
             WaitFor(req);
@@ -189,7 +189,7 @@ namespace ZENTETOR.APP.Tests
         public void CloseTask_ByOwner_ClosesOnServer()
         {
             StartApp();
-            var taker = LoginAs(NewPhone(), Pw);
+            var taker = LoginAs(NewPhone(), Password);
             var poster = StartAs(NewPhone());
             var req = Unique("待关闭");
             var id = Publish(poster, 1, req);
@@ -209,7 +209,7 @@ namespace ZENTETOR.APP.Tests
         public void RevokeTaker_AndCallTaker_FromOwnersInfoPage()
         {
             StartApp();
-            var taker = LoginAs(NewPhone(), Pw);
+            var taker = LoginAs(NewPhone(), Password);
             var poster = StartAs(NewPhone());
             var req = Unique("撤销任务");
             var id = Publish(poster, 3, req);
@@ -233,7 +233,7 @@ namespace ZENTETOR.APP.Tests
         public void CallPoster_FromTakersInfoPage()
         {
             StartApp();
-            var poster = LoginAs(NewPhone(), Pw);
+            var poster = LoginAs(NewPhone(), Password);
             var req = Unique("致电任务");
             var id = Publish(poster, 2, req);
             var taker = StartAs(NewPhone());
@@ -252,7 +252,7 @@ namespace ZENTETOR.APP.Tests
         public void ChangingTab_ReturnsEveryStackToItsRoot_WhichAppearsWhenItsTabIsShown()
         {
             StartApp();
-            var poster = LoginAs(NewPhone(), Pw);
+            var poster = LoginAs(NewPhone(), Password);
             var req = Unique("切换任务");
             Publish(poster, 2, req);
             StartAs(NewPhone());

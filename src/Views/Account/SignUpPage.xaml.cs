@@ -44,8 +44,6 @@ namespace ZENTETOR.APP.Views.Account
         protected override void OnAppearing()
         {
             base.OnAppearing();
-
-            var viewModel = BindingContext as SignUpPageViewModel;
         }
 
         protected override void OnDisappearing()

@@ -6,8 +6,8 @@ namespace ZENTETOR.APP.Views.ReleaseTask {
     public partial class ImplementTeamReleasePage : ContentPage {
 
         // Item template of the team list: a profile card whose parent binding
-        // context follows the BindingContext of the element named "implementTeamPage".
-        private DataTemplate LoadDataTemplate() {
+        // context follows the BindingContext of the element named "implementTeamReleasePage".
+        private DataTemplate CreateProfileItemTemplate() {
             // The factory runs once per card the list creates, so every card gets its own
             // ProfileTemplate and binding.
             return new DataTemplate(() => {
@@ -16,7 +16,7 @@ namespace ZENTETOR.APP.Views.ReleaseTask {
                 // cards follow later changes to the page's data context.
                 profileTemplate.SetBinding(
                     ProfileTemplate.ParentBindingContextProperty,
-                    new Binding("BindingContext", source: FindByName("implementTeamPage")));
+                    new Binding("BindingContext", source: FindByName("implementTeamReleasePage")));
                 return profileTemplate;
             });
         }

@@ -8,6 +8,7 @@ using ZENTETOR.APP.Common;
 using Syncfusion.XForms.Buttons;
 using ZENTETOR.APP.DataService;
 using Syncfusion.XForms.ComboBox;
+using ZENTETOR.APP.Models.Enums;
 
 namespace ZENTETOR.APP.Views.ReleaseTask
 {
@@ -33,7 +34,7 @@ namespace ZENTETOR.APP.Views.ReleaseTask
             ControlTemplate = CreatePageTemplate();
             BindableLayout.SetItemTemplate(ServiceScopeList, CreateServiceScopeItemTemplate());
             BindableLayout.SetItemTemplate(InstallScopeList, CreateInstallScopeItemTemplate());
-            ImagesListView.ItemTemplate = LoadDataTemplate();
+            ImagesListView.ItemTemplate = CreateProfileItemTemplate();
             On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
             ChinaProvinceCityPicker.SelectionChanged += ChinaProvinceCityPicker_SelectionChanged;
         }
@@ -69,7 +70,7 @@ namespace ZENTETOR.APP.Views.ReleaseTask
                 BindingContext = model;
                 model.ContentPage = this;
                 model.ServiceScopeUrl = "/api/webapp/getImplementTeamServiceScope";
-                model.DataModel.TaskType = 2;
+                model.DataModel.TaskType = (int)TaskType.施工任务;
                 await model.OnLoad();
                 // Id stays 0 for a new request; only a positive Id loads an existing request for
                 // editing, after OnLoad has filled the pickers.
@@ -93,7 +94,7 @@ namespace ZENTETOR.APP.Views.ReleaseTask
             datePicker.IsOpen = true;
         }
 
-        private void OnDatePickerClicked(object sender, EventArgs e)
+        private void OnDatePickerCancelClicked(object sender, EventArgs e)
         {
             datePicker.IsOpen = false;
         }

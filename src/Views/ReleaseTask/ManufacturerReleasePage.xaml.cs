@@ -6,6 +6,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
+using ZENTETOR.APP.Models.Enums;
 
 namespace ZENTETOR.APP.Views.ReleaseTask
 {
@@ -66,7 +67,7 @@ namespace ZENTETOR.APP.Views.ReleaseTask
                 BindingContext = viewModel;
                 viewModel.ContentPage = this;
                 // Task type 1 marks this page's requests as manufacturer requests.
-                viewModel.DataModel.TaskType = 1;
+                viewModel.DataModel.TaskType = (int)TaskType.厂家任务;
                 await viewModel.OnLoad();
                 // Zero or a negative id means a new request, so nothing is fetched; a positive id
                 // loads an existing one after OnLoad has finished.
@@ -89,7 +90,7 @@ namespace ZENTETOR.APP.Views.ReleaseTask
             datePicker.IsOpen = true;
         }
 
-        private void OnDatePickerClicked(object sender, EventArgs e)
+        private void OnDatePickerCancelClicked(object sender, EventArgs e)
         {
             datePicker.IsOpen = false;
         }

@@ -9,6 +9,7 @@ using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 using ZENTETOR.APP.ViewModels.ReleaseTask;
 using Syncfusion.XForms.Pickers;
+using ZENTETOR.APP.Models.Enums;
 
 namespace ZENTETOR.APP.Views.ReleaseTask
 {
@@ -74,7 +75,7 @@ namespace ZENTETOR.APP.Views.ReleaseTask
                 BindingContext = model;
                 model.ContentPage = this;
                 model.ServiceScopeUrl = "/api/webapp/getServiceScope";
-                model.DataModel.TaskType = 3;
+                model.DataModel.TaskType = (int)TaskType.加工任务;
                 await model.OnLoad();
 
                 // An Id of zero or less means a new request, so only a positive Id loads an
@@ -99,7 +100,7 @@ namespace ZENTETOR.APP.Views.ReleaseTask
             this.datePicker.IsOpen = true;
         }
 
-        private void OnDatePickerClicked(object sender, EventArgs e)
+        private void OnDatePickerCancelClicked(object sender, EventArgs e)
         {
             this.datePicker.IsOpen = false;
         }

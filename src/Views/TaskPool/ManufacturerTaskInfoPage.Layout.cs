@@ -18,7 +18,6 @@ namespace ZENTETOR.APP.Views.TaskPool
         /// <summary>
         /// Builds the whole layout in code; the page has no XAML file.
         /// </summary>
-        [global::System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Forms.Build.Tasks.XamlG", "2.0.0.0")]
         private void InitializeComponent()
         {
             object StaticResource(string key) => Application.Current.Resources[key];
@@ -103,8 +102,7 @@ namespace ZENTETOR.APP.Views.TaskPool
             SetDynamicResource(VisualElement.BackgroundColorProperty, "Gray-Bg");
             NavigationPage.SetHasNavigationBar(this, false);
 
-            var pageTemplate = CreatePageTemplate();
-            ControlTemplate = pageTemplate;
+            ControlTemplate = CreatePageTemplate();
 
             var stackLayout = new StackLayout { Spacing = 0 };
             var scrollView = new ScrollView();
@@ -160,8 +158,7 @@ namespace ZENTETOR.APP.Views.TaskPool
             imagesListView.SetValue(Grid.ColumnSpacingProperty, 0d);
             imagesListView.SetValue(Grid.RowSpacingProperty, 0d);
             imagesListView.SetBinding(SfListView.ItemsSourceProperty, "Images");
-            var imageTemplate = CreateProfileItemTemplate();
-            imagesListView.ItemTemplate = imageTemplate;
+            imagesListView.ItemTemplate = CreateProfileItemTemplate();
             imagesGrid.Children.Add(imagesListView);
             stackLayout.Children.Add(imagesGrid);
             stackLayout.Children.Add(CreateSeparator());

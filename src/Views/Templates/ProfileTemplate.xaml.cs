@@ -20,12 +20,12 @@ namespace ZENTETOR.APP.Views.Templates
         }
         public object ParentBindingContext
         {
-            get { return (object)GetValue(ParentBindingContextProperty); }
+            get { return GetValue(ParentBindingContextProperty); }
             set
             {
                 // Skipping equal values avoids redundant change notifications and rebinding when
                 // the list reassigns the same context.
-                if (object.Equals((object)ParentBindingContext, (object)value)) return;
+                if (object.Equals(ParentBindingContext, value)) return;
                 SetValue(ParentBindingContextProperty, value);
                 OnPropertyChanged("ParentBindingContext");
             }

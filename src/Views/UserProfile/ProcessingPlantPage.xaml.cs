@@ -13,11 +13,11 @@ namespace ZENTETOR.APP.Views.UserProfile
         {
             InitializeComponent();
             ControlTemplate = new ControlTemplate(() => new TitleTemplateLoader { root = this }.LoadDataTemplate());
-            CertificateImageListView.ItemTemplate = CreateProfileItemTemplate();
-            PhotosListView.ItemTemplate = CreateSecondProfileItemTemplate();
+            CertificateImageListView.ItemTemplate = CreateCertificateItemTemplate();
+            PhotosListView.ItemTemplate = CreatePhotoItemTemplate();
             IdCardImageListView.ItemTemplate = new DataTemplate(() => new ProfileTemplateLoader { root = this }.LoadDataTemplate());
-            BindableLayout.SetItemTemplate(ServiceScopeLayout, CreateOptionCheckBoxTemplate());
-            BindableLayout.SetItemTemplate(InstallScopeLayout, CreateSecondOptionCheckBoxTemplate());
+            BindableLayout.SetItemTemplate(ServiceScopeLayout, CreateServiceScopeItemTemplate());
+            BindableLayout.SetItemTemplate(InstallScopeLayout, CreateInstallScopeItemTemplate());
         }
 
         protected async override void OnAppearing()
@@ -39,7 +39,7 @@ namespace ZENTETOR.APP.Views.UserProfile
         }
 
         // Profile entry whose parent binding context is the page's binding context.
-        private DataTemplate CreateProfileItemTemplate()
+        private DataTemplate CreateCertificateItemTemplate()
         {
             // The factory runs once per realized item, so every entry gets its own
             // ProfileTemplate; the binding reaches back to the page because an item's own
@@ -57,7 +57,7 @@ namespace ZENTETOR.APP.Views.UserProfile
             });
         }
 
-        private DataTemplate CreateSecondProfileItemTemplate()
+        private DataTemplate CreatePhotoItemTemplate()
         {
             // Built the same way as the first profile template, so both lists show entries bound
             // to the same page context.
@@ -72,7 +72,7 @@ namespace ZENTETOR.APP.Views.UserProfile
         }
 
         // Check box showing an option's text and keeping its checked state in sync.
-        private static DataTemplate CreateOptionCheckBoxTemplate()
+        private static DataTemplate CreateServiceScopeItemTemplate()
         {
             return new DataTemplate(() =>
             {
@@ -85,7 +85,7 @@ namespace ZENTETOR.APP.Views.UserProfile
             });
         }
 
-        private static DataTemplate CreateSecondOptionCheckBoxTemplate()
+        private static DataTemplate CreateInstallScopeItemTemplate()
         {
             return new DataTemplate(() =>
             {

@@ -38,7 +38,7 @@ namespace ZENTETOR.APP.Views.UserProfile {
 
 			// The view model is created in the XAML, so this check only skips loading when the
 			// binding context has been replaced with another type.
-			if((BindingContext as ZENTETOR.APP.ViewModels.UserProfile.ServiceAreaPopupPageViewModel) is ZENTETOR.APP.ViewModels.UserProfile.ServiceAreaPopupPageViewModel viewmodel) {
+			if(BindingContext is ZENTETOR.APP.ViewModels.UserProfile.ServiceAreaPopupPageViewModel viewmodel) {
 				 // The saved codes are comma-separated, and each entry is handed over as it
 				 // stands.
 				 await viewmodel.OnLoad(_selectedCode.Split(','));

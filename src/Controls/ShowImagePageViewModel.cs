@@ -9,13 +9,13 @@ namespace ZENTETOR.APP.Controls
     /// Backs the image popup. The close and delete commands are created once in the constructor,
     /// and both pop the page held in ContentPage.
     /// </summary>
-    public class ShowImagePageViewMode : BaseViewModel
+    public class ShowImagePageViewModel : BaseViewModel
     {
         private string image;
         private Command _closeCommand;
         private Command _deleteCommand;
 
-        public ShowImagePageViewMode()
+        public ShowImagePageViewModel()
         {
             CloseCommand = new Command(async () =>
             {
