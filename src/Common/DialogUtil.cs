@@ -31,9 +31,7 @@ namespace ZENTETOR.APP.Common
         public static async Task AnonymousAlert()
         {
             // Cancelling leaves the stored login and the current page as they are.
-            var confirmFlag = await Confirm("用户登录后才能查看更多信息，确定现在去登录吗？");
-
-            if (confirmFlag)
+            if (await Confirm("用户登录后才能查看更多信息，确定现在去登录吗？"))
             {
                 // The stored login is cleared before the root page is replaced, so the login page
                 // starts with no user. The null check allows for no stored user.

@@ -21,9 +21,9 @@ namespace ZENTETOR.APP.Common
             return JsonConvert.DeserializeObject<T>(json, settings);
         }
 
-        public static T Deserialize<T>(string json, params JsonConverter[] converter)
+        public static T Deserialize<T>(string json, params JsonConverter[] converters)
         {
-            return JsonConvert.DeserializeObject<T>(json, converter);
+            return JsonConvert.DeserializeObject<T>(json, converters);
         }
 
         public static T Deserialize<T>(string json, bool ignoreCollection)
@@ -69,7 +69,7 @@ namespace ZENTETOR.APP.Common
             return JsonConvert.DeserializeObject(json, type);
         }
 
-        public static string FormatJson(string json, bool isformat)
+        public static string FormatJson(string json, bool isFormat)
         {
             JsonSerializer serializer = new JsonSerializer();
             using (JsonTextReader jtr = new JsonTextReader(new StringReader(json)))
@@ -82,7 +82,7 @@ namespace ZENTETOR.APP.Common
                     StringWriter sw = new StringWriter();
                     using (JsonTextWriter jtw = new JsonTextWriter(sw))
                     {
-                        jtw.Formatting = isformat ? Formatting.Indented : Formatting.None;
+                        jtw.Formatting = isFormat ? Formatting.Indented : Formatting.None;
                         jtw.Indentation = 4;
                         jtw.IndentChar = ' ';
 
@@ -118,9 +118,9 @@ namespace ZENTETOR.APP.Common
             return JsonConvert.SerializeObject(data, settings);
         }
 
-        public static string Serialize(object data, Formatting formatting, params JsonConverter[] converter)
+        public static string Serialize(object data, Formatting formatting, params JsonConverter[] converters)
         {
-            return JsonConvert.SerializeObject(data, formatting, converter);
+            return JsonConvert.SerializeObject(data, formatting, converters);
         }
 
         public static string SerializeFormat(object data)

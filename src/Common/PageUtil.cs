@@ -11,7 +11,7 @@ namespace ZENTETOR.APP.Common
             Application.Current.MainPage = new NavigationPage(new LoginPage());
         }
 
-        public static void RedirectTabledPage<T>(int index) where T : ContentPage
+        public static void RedirectTabbedPage<T>(int index) where T : ContentPage
         {
             // Does nothing unless the root is a TabbedPage. The index must be in range, and that
             // child must be a T, or the cast throws.

@@ -9,6 +9,7 @@ using ZENTETOR.APP.Views;
 using ZENTETOR.APP.Views.ReleaseTask;
 using ZENTETOR.APP.Views.TaskPool;
 using Xamarin.Forms;
+using ZENTETOR.APP.Models.Enums;
 
 namespace ZENTETOR.APP.ViewModels
 {
@@ -88,24 +89,24 @@ namespace ZENTETOR.APP.ViewModels
                 {
                     // TaskType 1, 2 and 3 pick the manufacturer, installation team and processing
                     // plant pages; any other value opens nothing.
-                    if (taskDetail.TaskType == 2)
+                    if (taskDetail.TaskType == (int)TaskType.施工任务)
                         await ContentPage.Navigation.PushAsync(new ImplementTeamReleasePage(taskDetail.Id));
-                    else if (taskDetail.TaskType == 3)
+                    else if (taskDetail.TaskType == (int)TaskType.加工任务)
                         await ContentPage.Navigation.PushAsync(new ProcessingPlantReleasePage(taskDetail.Id));
-                    else if (taskDetail.TaskType == 1)
+                    else if (taskDetail.TaskType == (int)TaskType.厂家任务)
                         await ContentPage.Navigation.PushAsync(new ManufacturerReleasePage(taskDetail.Id));
                 }
                 else
                 {
                     switch (taskDetail.TaskType)
                     {
-                        case 2:
+                        case (int)TaskType.施工任务:
                             await ContentPage.Navigation.PushAsync(new ImplementTeamTaskInfoPage(taskDetail));
                             break;
-                        case 1:
+                        case (int)TaskType.厂家任务:
                             await ContentPage.Navigation.PushAsync(new ManufacturerTaskInfoPage(taskDetail));
                             break;
-                        case 3:
+                        case (int)TaskType.加工任务:
                             await ContentPage.Navigation.PushAsync(new ProcessingPlantPage(taskDetail));
                             break;
                     }

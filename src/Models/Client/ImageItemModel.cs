@@ -31,12 +31,12 @@ namespace ZENTETOR.APP.Models.Client
         }
 
         /// <summary>
-        /// Setting SourceFlag through the property raises PropertyChanged when flag is non-zero. No
+        /// Setting SourceFlag through the property raises PropertyChanged when sourceFlag is non-zero. No
         /// handler can be attached yet at this point.
         /// </summary>
-        public ImageItemModel(int flag,string path)
+        public ImageItemModel(int sourceFlag,string path)
         {
-            SourceFlag = flag;
+            SourceFlag = sourceFlag;
             Path = path;
         }
 

@@ -362,13 +362,13 @@ namespace ZENTETOR.APP.Models.Client
 
             bool addressIsValid = Address.Validate();
 
-            bool serviceIsValid = ServiceArea.Validate();
+            bool serviceAreaIsValid = ServiceArea.Validate();
 
             bool certificateIsValid = Certificate.Validate();
 
             bool productsIsValid = Products.Validate();
 
-            bool productIsValid = ProductImage.Validate();
+            bool productImageIsValid = ProductImage.Validate();
 
             // The result is true only when all nine checked fields pass. ServiceAreaCode, UserId,
             // Id and AuditStatus take no part in it.
@@ -377,10 +377,10 @@ namespace ZENTETOR.APP.Models.Client
                    idCardIsValid &&
                    phoneIsValid &&
                    addressIsValid &&
-                   serviceIsValid &&
+                   serviceAreaIsValid &&
                    certificateIsValid &&
                    productsIsValid &&
-                   productIsValid;
+                   productImageIsValid;
         }
 
     }

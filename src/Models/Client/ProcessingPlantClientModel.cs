@@ -408,7 +408,7 @@ namespace ZENTETOR.APP.Models.Client
 
             bool addressIsValid = Address.Validate();
 
-            bool serviceIsValid = ServiceArea.Validate();
+            bool serviceAreaIsValid = ServiceArea.Validate();
 
             bool certificateIsValid = Certificate.Validate();
 
@@ -427,7 +427,7 @@ namespace ZENTETOR.APP.Models.Client
                    idCardIsValid &&
                    phoneIsValid &&
                    addressIsValid &&
-                   serviceIsValid &&
+                   serviceAreaIsValid &&
                    certificateIsValid &&
                    photosIsValid &&
                    scopeIsValid &&

@@ -14,7 +14,7 @@ namespace ZENTETOR.APP.ViewModels.Account
     {
         public ForgotPasswordViewModel()
         {
-            this.SignUpCommand = new Command(this.SignUpClicked);
+            this.SignUpCommand = new Command(this.LoginClicked);
             this.SendCommand = new Command(this.SendClicked);
         }
 
@@ -76,7 +76,7 @@ namespace ZENTETOR.APP.ViewModels.Account
             }          
         }
 
-        private void SignUpClicked(object obj)
+        private void LoginClicked(object obj)
         {
             ContentPage.Navigation.PopAsync();
         }

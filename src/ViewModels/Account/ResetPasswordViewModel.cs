@@ -14,7 +14,7 @@ namespace ZENTETOR.APP.ViewModels.Account
         public ResetPasswordViewModel()
         {
             this.SubmitCommand = new Command(this.SubmitClicked);
-            this.SignUpCommand = new Command(this.SignUpClicked);
+            this.SignUpCommand = new Command(this.LoginClicked);
         }
 
         ValidatablePair<string> _password;
@@ -82,7 +82,7 @@ namespace ZENTETOR.APP.ViewModels.Account
         /// </summary>
         public async void SendResetPasswordCode()
         {
-            var checkResult = await WebApiClient.CheckResponse(await WebApiClient.PostAllowAnonymous<string>("/api/auth/sendResetPasswordCode",
+            await WebApiClient.CheckResponse(await WebApiClient.PostAllowAnonymous<string>("/api/auth/sendResetPasswordCode",
                new RestSharp.JsonParameter("phone", Phone),
                new RestSharp.JsonParameter("securityCode", "SECURITY_CODE_PLACEHOLDER")));
         }
@@ -146,7 +146,7 @@ namespace ZENTETOR.APP.ViewModels.Account
                     if (checkResult)
                     {
                         await DialogUtil.Alert(response.Message);
-                        this.SignUpClicked(null);
+                        this.LoginClicked(null);
                     }
                 }
                 catch (Exception ex)
@@ -160,7 +160,7 @@ namespace ZENTETOR.APP.ViewModels.Account
             }
         }
 
-        private void SignUpClicked(object obj)
+        private void LoginClicked(object obj)
         {
             PageUtil.RedirectLoginPage();
         }

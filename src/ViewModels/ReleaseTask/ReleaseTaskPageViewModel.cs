@@ -360,17 +360,17 @@ namespace ZENTETOR.APP.ViewModels.ReleaseTask
                 //加载服務範圍
                 if (!string.IsNullOrEmpty(ServiceScopeUrl))
                 {
-                    var response1 =
+                    var serviceScopeResponse =
                         await WebApiClient.GET<List<OptionsModel>>(ServiceScopeUrl);
-                    if (await WebApiClient.CheckResponse(response1) && response1.Data != null)
+                    if (await WebApiClient.CheckResponse(serviceScopeResponse) && serviceScopeResponse.Data != null)
                     {
                         // A stored value such as "2,5" checks the options whose Value is "2" or
                         // "5"; a null value splits into one empty entry and checks nothing unless
                         // an option's Value is empty.
-                        var constArr = (DataModel.ServiceScope.Value ?? string.Empty).Split(',');
-                        foreach (var item in response1.Data)
+                        var selectedValues = (DataModel.ServiceScope.Value ?? string.Empty).Split(',');
+                        foreach (var item in serviceScopeResponse.Data)
                         {
-                            item.IsChecked = Array.Exists(constArr, s => s == item.Value);
+                            item.IsChecked = Array.Exists(selectedValues, s => s == item.Value);
                             // Options are appended and the list is never cleared first, so calling
                             // OnLoad again would list each option twice.
                             ServiceScope.Add(item);
@@ -378,26 +378,26 @@ namespace ZENTETOR.APP.ViewModels.ReleaseTask
                     }
                 }
                 //加载安裝作業
-                var response2 =
+                var installScopeResponse =
                     await WebApiClient.GET<List<OptionsModel>>("/api/webapp/getInstallScope");
-                if (await WebApiClient.CheckResponse(response2) && response2.Data != null)
+                if (await WebApiClient.CheckResponse(installScopeResponse) && installScopeResponse.Data != null)
                 {
-                    var constArr = (DataModel.InstallScope.Value ?? string.Empty).Split(',');
-                    foreach (var item in response2.Data)
+                    var selectedValues = (DataModel.InstallScope.Value ?? string.Empty).Split(',');
+                    foreach (var item in installScopeResponse.Data)
                     {
-                        item.IsChecked = Array.Exists(constArr, s => s == item.Value);
+                        item.IsChecked = Array.Exists(selectedValues, s => s == item.Value);
                         InstallScope.Add(item);
                     }
                 }
                 //加载颱甧
-                var response3 =
+                var provinceResponse =
                     await WebApiClient.GET<List<Models.Server.ChinaProvince>>("/api/webapp/getChinaProvince");
-                if (await WebApiClient.CheckResponse(response3) && response3.Data != null)
+                if (await WebApiClient.CheckResponse(provinceResponse) && provinceResponse.Data != null)
                 {
                     // The server's region tree is copied level by level into client-side province,
                     // city and area objects; a null CityList or AreaList would throw and end up in
                     // the catch below.
-                    foreach (var province in response3.Data)
+                    foreach (var province in provinceResponse.Data)
                     {
                         var newProvince = new ChinaProvince();
                         newProvince.Name = province.Name;
@@ -470,8 +470,8 @@ namespace ZENTETOR.APP.ViewModels.ReleaseTask
                     // from earlier stay in place.
                     foreach (var item in InstallScope)
                     {
-                        var constArr = (DataModel.InstallScope.Value ?? string.Empty).Split(',');
-                        foreach (var value in constArr)
+                        var selectedValues = (DataModel.InstallScope.Value ?? string.Empty).Split(',');
+                        foreach (var value in selectedValues)
                         {
                             if (item.Value == value)
                                 item.IsChecked = true;
@@ -479,8 +479,8 @@ namespace ZENTETOR.APP.ViewModels.ReleaseTask
                     }
                     foreach (var item in ServiceScope)
                     {
-                        var constArr = (DataModel.ServiceScope.Value ?? string.Empty).Split(',');
-                        foreach (var value in constArr)
+                        var selectedValues = (DataModel.ServiceScope.Value ?? string.Empty).Split(',');
+                        foreach (var value in selectedValues)
                         {
                             if (item.Value == value)
                                 item.IsChecked = true;
@@ -496,20 +496,20 @@ namespace ZENTETOR.APP.ViewModels.ReleaseTask
                     // AreaCode holds province, city and area codes separated by commas, for
                     // example "11,1101,110101"; each level is chosen only when the code at that
                     // position matches, so a partial code leaves the lower levels unset.
-                    var constArea = (DataModel.AreaCode.Value ?? string.Empty).Split(',');
+                    var areaCodes = (DataModel.AreaCode.Value ?? string.Empty).Split(',');
                     foreach (var province in ChinaProvinceData)
                     {
-                        if (constArea.Length > 0 && province.Code == constArea[0])
+                        if (areaCodes.Length > 0 && province.Code == areaCodes[0])
                         {
                             DataModel.ChinaProvince = province;
                             foreach (var city in province.CityList)
                             {
-                                if (constArea.Length > 1 && city.Code == constArea[1])
+                                if (areaCodes.Length > 1 && city.Code == areaCodes[1])
                                 {
                                     DataModel.ChinaProvinceCity = city;
                                     foreach (var area in city.AreaList)
                                     {
-                                        if (constArea.Length > 2 && area.Code == constArea[2])
+                                        if (areaCodes.Length > 2 && area.Code == areaCodes[2])
                                         {
                                             DataModel.ChinaProvinceCityArea = area;
                                             break;
@@ -555,11 +555,11 @@ namespace ZENTETOR.APP.ViewModels.ReleaseTask
             // Task type 3 skips the install scope rules and type 1 skips both scope rules. The
             // rules are removed from the shared model and never put back, so a second submit with
             // this DataModel still runs without them.
-            if (DataModel.TaskType == 3)
+            if (DataModel.TaskType == (int)TaskType.加工任务)
             {
                 DataModel.InstallScope.Validations.Clear();
             }
-            if (DataModel.TaskType == 1)
+            if (DataModel.TaskType == (int)TaskType.厂家任务)
             {
                 DataModel.InstallScope.Validations.Clear();
                 DataModel.ServiceScope.Validations.Clear();

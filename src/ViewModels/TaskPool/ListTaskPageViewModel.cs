@@ -9,6 +9,7 @@ using ZENTETOR.APP.Models.Server;
 using ZENTETOR.APP.Views.ReleaseTask;
 using ZENTETOR.APP.Views.TaskPool;
 using Xamarin.Forms;
+using ZENTETOR.APP.Models.Enums;
 
 namespace ZENTETOR.APP.ViewModels.TaskPool
 {
@@ -418,15 +419,15 @@ namespace ZENTETOR.APP.ViewModels.TaskPool
                 if (item.UserId == Settings.LoginUser.Id && item.Status == 2)
                 {
                     // 加载
-                    if (item.TaskType == 2)
+                    if (item.TaskType == (int)TaskType.施工任务)
                     {
                         await ContentPage.Navigation.PushAsync(new ImplementTeamReleasePage(item.Id));
                     }
-                    else if (item.TaskType == 3)
+                    else if (item.TaskType == (int)TaskType.加工任务)
                     {
                         await ContentPage.Navigation.PushAsync(new ProcessingPlantReleasePage(item.Id));
                     }
-                    else if (item.TaskType == 1)
+                    else if (item.TaskType == (int)TaskType.厂家任务)
                     {
                         await ContentPage.Navigation.PushAsync(new ManufacturerReleasePage(item.Id));
                     }
@@ -436,13 +437,13 @@ namespace ZENTETOR.APP.ViewModels.TaskPool
                     // Detail pages follow the same type codes as the edit branch: 1, 2 and 3.
                     switch (item.TaskType)
                     {
-                        case 2:
+                        case (int)TaskType.施工任务:
                             await ContentPage.Navigation.PushAsync(new ImplementTeamTaskInfoPage(item));
                             break;
-                        case 1:
+                        case (int)TaskType.厂家任务:
                             await ContentPage.Navigation.PushAsync(new ManufacturerTaskInfoPage(item));
                             break;
-                        case 3:
+                        case (int)TaskType.加工任务:
                             await ContentPage.Navigation.PushAsync(new ProcessingPlantPage(item));
                             break;
                         default:
@@ -475,10 +476,10 @@ namespace ZENTETOR.APP.ViewModels.TaskPool
                 // continues from page 0.
                 MyTaskList?.Clear();
                 PageIndex = 0;
-                var datas = await GetMyTaskPoolData(firstLoad);
+                var tasks = await GetMyTaskPoolData(firstLoad);
                 // A new collection replaces the old one, and the setter raises a change so bound
                 // views rebind to it.
-                MyTaskList = new ObservableCollection<TaskPoolServerModel>(datas);
+                MyTaskList = new ObservableCollection<TaskPoolServerModel>(tasks);
 
                 // This is set after the list is replaced, so it reflects the fresh result. A
                 // failed fetch yields an empty list and shows the empty state.
@@ -513,8 +514,8 @@ namespace ZENTETOR.APP.ViewModels.TaskPool
                 }
                 ReceivedTaskList?.Clear();
                 PageIndex2 = 0;
-                var datas = await GetReceivedTaskPoolData(firstLoad);
-                ReceivedTaskList = new ObservableCollection<TaskPoolServerModel>(datas);
+                var tasks = await GetReceivedTaskPoolData(firstLoad);
+                ReceivedTaskList = new ObservableCollection<TaskPoolServerModel>(tasks);
                 IsEmpty2 = !ReceivedTaskList.Any();
             }
             catch
@@ -545,8 +546,8 @@ namespace ZENTETOR.APP.ViewModels.TaskPool
                 }
                 DontTaskList?.Clear();
                 PageIndex3 = 0;
-                var datas = await GetDontTaskPoolData(firstLoad);
-                DontTaskList = new ObservableCollection<TaskPoolServerModel>(datas);
+                var tasks = await GetDontTaskPoolData(firstLoad);
+                DontTaskList = new ObservableCollection<TaskPoolServerModel>(tasks);
                 IsEmpty3 = !DontTaskList.Any();
             }
             catch

@@ -224,7 +224,7 @@ namespace ZENTETOR.APP.ViewModels.TaskPool
                 // The page is popped only when the response passes CheckResponse, so a rejected
                 // revoke leaves the user on the task. The server's message is shown before
                 // leaving.
-                if (await WebApiClient.CheckResponse<string>(response))
+                if (await WebApiClient.CheckResponse(response))
                 {
                     await DialogUtil.Alert(response.Message);
                     // Popping returns to the previous page. The state shown here is never
@@ -252,13 +252,13 @@ namespace ZENTETOR.APP.ViewModels.TaskPool
                     // on the UI thread so the colour can be reset there. The command does nothing
                     // unless the parameter is a Grid. The cast assumes the "Gray-100" resource
                     // exists and holds a Color.
-                    Application.Current.Resources.TryGetValue("Gray-100", out object result);
-                    grid.BackgroundColor = (Color)result;
+                    Application.Current.Resources.TryGetValue("Gray-100", out object pressedColor);
+                    grid.BackgroundColor = (Color)pressedColor;
                     await Task.Delay(100).ConfigureAwait(true);
                     grid.BackgroundColor = Color.Transparent;
 
-                    var result2 = await DialogUtil.Confirm("你确定要联系任务接单人吗？");
-                    if (result2)
+                    var confirmed = await DialogUtil.Confirm("你确定要联系任务接单人吗？");
+                    if (confirmed)
                     {
                         // PhoneDialer throws ArgumentNullException for a null or empty number, and
                         // FeatureNotSupportedException on devices without a dialer. Both are
@@ -290,13 +290,13 @@ namespace ZENTETOR.APP.ViewModels.TaskPool
                 if (obj is Grid grid)
                 {
                     // Same tap feedback as the taker call. Here the poster's number is dialled.
-                    Application.Current.Resources.TryGetValue("Gray-100", out object result);
-                    grid.BackgroundColor = (Color)result;
+                    Application.Current.Resources.TryGetValue("Gray-100", out object pressedColor);
+                    grid.BackgroundColor = (Color)pressedColor;
                     await Task.Delay(100).ConfigureAwait(true);
                     grid.BackgroundColor = Color.Transparent;
 
-                    var result2 = await DialogUtil.Confirm("你确定要联系任务发布人吗？");
-                    if (result2)
+                    var confirmed = await DialogUtil.Confirm("你确定要联系任务发布人吗？");
+                    if (confirmed)
                     {
                         PhoneDialer.Open(this.DataModel.Phone);
                     }
@@ -337,7 +337,7 @@ namespace ZENTETOR.APP.ViewModels.TaskPool
                 var response = await WebApiClient.GET<string>("/api/webapp/closeTask", new JsonParameter("id", this.DataModel.Id));
                 // The page is left only on success. On failure or exception the user stays, and
                 // finally hides the loader.
-                if (await WebApiClient.CheckResponse<string>(response))
+                if (await WebApiClient.CheckResponse(response))
                 {
                     await DialogUtil.Alert(response.Message);
                     await this.ContentPage.Navigation.PopAsync();
@@ -372,7 +372,7 @@ namespace ZENTETOR.APP.ViewModels.TaskPool
 
 
                 var response = await WebApiClient.GET<string>("/api/webapp/receiveTask", new JsonParameter("id", this.DataModel.Id));
-                if (await WebApiClient.CheckResponse<string>(response))
+                if (await WebApiClient.CheckResponse(response))
                 {
                     await DialogUtil.Alert(response.Message);
                     await this.ContentPage.Navigation.PopAsync();
@@ -392,8 +392,8 @@ namespace ZENTETOR.APP.ViewModels.TaskPool
         {
             // The popup is opened with false for its second argument. It goes on the popup stack,
             // not the page stack.
-            var p = new ShowImagePopupPage(item, false);
-            await ContentPage.Navigation.PushPopupAsync(p);
+            var popupPage = new ShowImagePopupPage(item, false);
+            await ContentPage.Navigation.PushPopupAsync(popupPage);
         }
     }
 }

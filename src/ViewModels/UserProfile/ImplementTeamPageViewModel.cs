@@ -69,11 +69,11 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
             {
                 case 1:
                     CertificateImages.Remove(item);
-                    UpdateCertificateField();
+                    UpdateImageFields();
                     break;
                 case 2:
                     IdCardImageImages.Remove(item);
-                    UpdateCertificateField();
+                    UpdateImageFields();
                     break;
             }
         }
@@ -90,13 +90,13 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
             }
 
             await CrossMedia.Current.Initialize();
-            var activityResult = await CrossMedia.Current.PickPhotosAsync(new PickMediaOptions());
-            if (activityResult == null)
+            var files = await CrossMedia.Current.PickPhotosAsync(new PickMediaOptions());
+            if (files == null)
                 return;
 
-            foreach (MediaFile data in activityResult)
+            foreach (MediaFile file in files)
             {
-                ImageItemModel item = new ImageItemModel(1, data.Path);
+                ImageItemModel item = new ImageItemModel(1, file.Path);
 
                 /* 和已有的图片比对，是否存在相同文件的图片，相同的图片排除 */
                 bool isExists = false;
@@ -117,10 +117,10 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
 
                 // Each MediaFile is disposed whether it was kept or not. Only its Path string
                 // stays in the list, so the file on disk must stay readable after disposal.
-                data.Dispose();
+                file.Dispose();
             }
 
-            UpdateCertificateField();
+            UpdateImageFields();
         }
 
         private async void OnCertificateCapturePhotoClicked()
@@ -141,7 +141,7 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
             // Ticks in the file name give each capture its own name in the "Certificate"
             // directory. Photos are not saved to the album and are shrunk to Small before being
             // stored.
-            var activityResult = await CrossMedia.Current.TakePhotoAsync(
+            var file = await CrossMedia.Current.TakePhotoAsync(
                     new StoreCameraMediaOptions
                     {
                         SaveToAlbum = false,
@@ -150,16 +150,16 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
                         Name        = $"{DateTime.Now.Ticks}.jpg"
                     }
                 );
-            if (activityResult == null)
+            if (file == null)
                 return;
 
             // A captured photo is added without the duplicate-path check used for picked photos.
             // Its fresh tick-based name is what sets it apart from images already held.
-            var item = new ImageItemModel(1, activityResult.Path);
+            var item = new ImageItemModel(1, file.Path);
             CertificateImages.Add(item);
-            activityResult.Dispose();
+            file.Dispose();
 
-            UpdateCertificateField();
+            UpdateImageFields();
         }
 
         private async void OnIdCardImagePickPhotoClicked()
@@ -171,13 +171,13 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
             }
 
             await CrossMedia.Current.Initialize();
-            var activityResult = await CrossMedia.Current.PickPhotosAsync(new PickMediaOptions());
-            if (activityResult == null)
+            var files = await CrossMedia.Current.PickPhotosAsync(new PickMediaOptions());
+            if (files == null)
                 return;
 
-            foreach (MediaFile data in activityResult)
+            foreach (MediaFile file in files)
             {
-                ImageItemModel item = new ImageItemModel(2, data.Path);
+                ImageItemModel item = new ImageItemModel(2, file.Path);
 
                 /* 和已有的图片比对，是否存在相同文件的图片，相同的图片排除 */
                 bool isExists = false;
@@ -193,10 +193,10 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
                 if (!isExists && IdCardImageImages.Count < 2)
                     IdCardImageImages.Add(item);
 
-                data.Dispose();
+                file.Dispose();
             }
 
-            UpdateCertificateField();
+            UpdateImageFields();
         }
 
         private async void OnIdCardImageCapturePhotoClicked(object obj)
@@ -216,7 +216,7 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
 
             // ID-card captures go to the same "Certificate" directory as certificate captures. The
             // tick-based name keeps the two kinds from overwriting each other.
-            var activityResult = await CrossMedia.Current.TakePhotoAsync(
+            var file = await CrossMedia.Current.TakePhotoAsync(
                     new StoreCameraMediaOptions
                     {
                         SaveToAlbum = false,
@@ -225,16 +225,16 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
                         Name        = $"{DateTime.Now.Ticks}.jpg"
                     }
                 );
-            if (activityResult == null)
+            if (file == null)
                 return;
 
             // Flag 2 sends this image to the ID-card list when PopupPage_OnRemove handles it
             // later.
-            var item = new ImageItemModel(2, activityResult.Path);
+            var item = new ImageItemModel(2, file.Path);
             IdCardImageImages.Add(item);
-            activityResult.Dispose();
+            file.Dispose();
 
-            UpdateCertificateField();
+            UpdateImageFields();
         }
 
         //显示服务区域树形控件页面
@@ -255,7 +255,7 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
             DataModel.ServiceAreaCode.Value = code;
         }
 
-        private void UpdateCertificateField()
+        private void UpdateImageFields()
         {
             // Both fields are rebuilt from the two image lists together, so any add or remove in
             // either list can call this one method. The values are comma-joined paths, so two
@@ -370,8 +370,8 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
                     // would come back as two images. An empty or null value adds no images.
                     if (!string.IsNullOrEmpty(response.Data.Certificate))
                     {
-                        var arr = response.Data.Certificate.Split(',');
-                        foreach (var s in arr)
+                        var paths = response.Data.Certificate.Split(',');
+                        foreach (var s in paths)
                         {
                             CertificateImages.Add(new ImageItemModel(1, s));
                         }
@@ -379,8 +379,8 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
 
                     if (!string.IsNullOrEmpty(response.Data.IdCardImage))
                     {
-                        var arr = response.Data.IdCardImage.Split(',');
-                        foreach (var s in arr)
+                        var paths = response.Data.IdCardImage.Split(',');
+                        foreach (var s in paths)
                         {
                             IdCardImageImages.Add(new ImageItemModel(2, s));
                         }
@@ -389,28 +389,28 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
                 
                 // The option lists are fetched after the saved profile because the check marks
                 // come from the ServiceScope and InstallScope values loaded above.
-                var response1 = await WebApiClient.GET<List<OptionsModel>>("/api/webapp/getImplementTeamServiceScope");
-                if(await WebApiClient.CheckResponse(response1) && response1.Data != null)
+                var serviceScopeResponse = await WebApiClient.GET<List<OptionsModel>>("/api/webapp/getImplementTeamServiceScope");
+                if(await WebApiClient.CheckResponse(serviceScopeResponse) && serviceScopeResponse.Data != null)
                 {
                     // A null value becomes an empty string, which splits into one empty entry.
                     // That entry matches only an option whose Value is empty.
-                    var arr = (DataModel.ServiceScope.Value ?? string.Empty).Split(',');
-                    foreach (var data in response1.Data)
+                    var selectedValues = (DataModel.ServiceScope.Value ?? string.Empty).Split(',');
+                    foreach (var data in serviceScopeResponse.Data)
                     {
                         // The match must be exact and is case-sensitive. An option whose Value is
                         // not in the saved list starts unchecked.
-                        data.IsChecked = Array.Exists(arr, s => s == data.Value);
+                        data.IsChecked = Array.Exists(selectedValues, s => s == data.Value);
                         ServiceScope.Add(data);
                     }
                 }
 
-                var response2 = await WebApiClient.GET<List<OptionsModel>>("/api/webapp/getInstallScope");
-                if (await WebApiClient.CheckResponse(response2) && response2.Data != null)
+                var installScopeResponse = await WebApiClient.GET<List<OptionsModel>>("/api/webapp/getInstallScope");
+                if (await WebApiClient.CheckResponse(installScopeResponse) && installScopeResponse.Data != null)
                 {
-                    var arr = (DataModel.InstallScope.Value ?? string.Empty).Split(',');
-                    foreach (var data in response2.Data)
+                    var selectedValues = (DataModel.InstallScope.Value ?? string.Empty).Split(',');
+                    foreach (var data in installScopeResponse.Data)
                     {
-                        data.IsChecked = Array.Exists(arr, s => s == data.Value);
+                        data.IsChecked = Array.Exists(selectedValues, s => s == data.Value);
                         InstallScope.Add(data);
                     }
                 }

@@ -257,7 +257,7 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
                 // The profile is looked up by the logged-in user's id, so Settings.LoginUser must
                 // be set before this page loads.
                 var response = await WebApiClient.GET<ManufacturerServerModel>("/api/webapp/getManufacturer", new JsonParameter("userId", Settings.LoginUser.Id));
-                var isSuccess = await WebApiClient.CheckResponse<ManufacturerServerModel>(response);
+                var isSuccess = await WebApiClient.CheckResponse(response);
                 // When the call fails or returns no data, DataModel keeps its empty defaults and
                 // the page shows a blank profile.
                 if (isSuccess && response.Data != null)
@@ -568,7 +568,7 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
                         new JsonParameter("Products", DataModel.Products.Value),
                         new JsonParameter("ProductImage", DataModel.ProductImage.Value),
                         new JsonParameter("UserId", Settings.LoginUser.Id));
-                    var isSuccess = await WebApiClient.CheckResponse<string>(response);
+                    var isSuccess = await WebApiClient.CheckResponse(response);
                     if (isSuccess)
                     {
                         await DialogUtil.Alert(response.Message);

@@ -777,32 +777,32 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
                 }
 
                 // 服务范围选项
-                var response2 = await WebApiClient.GET<List<OptionsModel>>("/api/webapp/getServiceScope");
-                if (await WebApiClient.CheckResponse(response2) && response2.Data != null)
+                var serviceScopeResponse = await WebApiClient.GET<List<OptionsModel>>("/api/webapp/getServiceScope");
+                if (await WebApiClient.CheckResponse(serviceScopeResponse) && serviceScopeResponse.Data != null)
                 {
                     // A null scope becomes an empty string, and splitting that gives one empty
                     // entry. An option whose Value is empty would therefore start checked.
-                    var array = (DataModel.ServiceScope.Value ?? string.Empty).Split(',');
-                    foreach (var item in response2.Data)
+                    var selectedValues = (DataModel.ServiceScope.Value ?? string.Empty).Split(',');
+                    foreach (var item in serviceScopeResponse.Data)
                     {
                         // Options are checked by exact string match. For example, a saved "a,b"
                         // checks the options whose values are "a" and "b", and matching is
                         // case-sensitive.
-                        item.IsChecked = Array.Exists(array, s => s == item.Value);
+                        item.IsChecked = Array.Exists(selectedValues, s => s == item.Value);
                         ServiceScope.Add(item);
                     }
                 }
 
                 // 安装范围选项
-                var response3 = await WebApiClient.GET<List<OptionsModel>>("/api/webapp/getInstallScope");
-                if (await WebApiClient.CheckResponse(response3) && response3.Data != null)
+                var installScopeResponse = await WebApiClient.GET<List<OptionsModel>>("/api/webapp/getInstallScope");
+                if (await WebApiClient.CheckResponse(installScopeResponse) && installScopeResponse.Data != null)
                 {
                     // Install scope follows the same rule as service scope: a null value is
                     // treated as an empty string before splitting.
-                    var array = (DataModel.InstallScope.Value ?? string.Empty).Split(',');
-                    foreach (var item in response3.Data)
+                    var selectedValues = (DataModel.InstallScope.Value ?? string.Empty).Split(',');
+                    foreach (var item in installScopeResponse.Data)
                     {
-                        item.IsChecked = Array.Exists(array, s => s == item.Value);
+                        item.IsChecked = Array.Exists(selectedValues, s => s == item.Value);
                         InstallScope.Add(item);
                     }
                 }
