@@ -1,4 +1,4 @@
-// A rule the jobs rest on (issue 4): CheckResponse's failure branch on a failed request (its unauthorized branch runs
+// CheckResponse's failure branch on a failed request (its unauthorized branch runs
 // in AccountTests' session expiry).
 using Xunit;
 using ZENTETOR.APP.DataService;

@@ -10,6 +10,7 @@ using ZENTETOR.APP.Views.Account;
 using ZENTETOR.APP.Views.ReleaseTask;
 using ZENTETOR.Server;
 using static ZENTETOR.APP.Tests.TestHost;
+using ZENTETOR.APP.Models.Enums;
 
 namespace ZENTETOR.APP.Tests
 {
@@ -17,7 +18,7 @@ namespace ZENTETOR.APP.Tests
     {
         const string Password = "a123456";
 
-        static string StartAs(int role)
+        static string StartAs(FixedRole role)
         {
             var phone = NewPhone();
             StartApp();
@@ -62,14 +63,14 @@ namespace ZENTETOR.APP.Tests
             WaitOutput("用户登录后才能查看更多信息");
             Wait(() => Top is LoginPage, "login page");
 
-            var phone = StartAs(10);
+            var phone = StartAs(FixedRole.仅注册账号);
             Run("tab 1");
             Run("tap 发布加工任务");
             WaitOutput("完善个人信息成为VIP会员后方可发布任务");
             Wait(() => ((TabbedPage)Application.Current.MainPage).CurrentPage == ((TabbedPage)Application.Current.MainPage).Children[3], "tab 3");
             WaitFor(phone); // the profile has loaded (it stores the login it reads)
 
-            StartAs(30);
+            StartAs(FixedRole.施工队);
             Run("tab 1");
             Run("tap 发布施工任务");
             WaitFor("住宅");
@@ -79,7 +80,7 @@ namespace ZENTETOR.APP.Tests
         [Fact]
         public void Publish_ProcessingPlantAndImplementTeamTasks_ShowOnHomeAndMyTasks()
         {
-            var phone = StartAs(20);
+            var phone = StartAs(FixedRole.加工厂);
             Run("tab 1");
             Run("tap 发布加工任务");
             WaitFor("门窗加工");
@@ -121,7 +122,7 @@ namespace ZENTETOR.APP.Tests
         [Fact]
         public void Photos_CameraAndPicker_LimitTen_SkipDuplicates_DeleteFromPopup()
         {
-            StartAs(20);
+            StartAs(FixedRole.加工厂);
             Run("tab 1");
             Run("tap 发布加工任务");
             WaitFor("门窗加工");
@@ -148,7 +149,7 @@ namespace ZENTETOR.APP.Tests
         [Fact]
         public void EditMyOpenTask_LoadsItAndKeepsItsId_ManufacturerTaskOpensItsPage()
         {
-            var phone = StartAs(30);
+            var phone = StartAs(FixedRole.施工队);
             long userId;
             lock (State.Sync) userId = State.Users.Single(u => u.Phone == phone).Id;
             var task = AddTask(userId, 2, "待改需求" + phone, owner: true);

@@ -14,6 +14,7 @@ using Xunit;
 using ZENTETOR.APP.DataService;
 using ZENTETOR.Host;
 using ZENTETOR.Server;
+using ZENTETOR.APP.Models.Enums;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -134,15 +135,15 @@ namespace ZENTETOR.APP.Tests
         public static string NewPhone() => $"139{Interlocked.Increment(ref phones):D8}";
 
         /// <summary>Registers (if new) and logs in over the server's HTTP API and stores Settings.LoginUser;
-        /// role 20 加工厂 / 30 施工队 / 40 厂家 also saves that registration (approved at once: VIP会员).</summary>
-        public static LoginUser LoginAs(string phone, string password, int role = 10)
+        /// role 加工厂 / 施工队 / 厂家 also saves that registration (approved at once: VIP会员).</summary>
+        public static LoginUser LoginAs(string phone, string password, FixedRole role = FixedRole.仅注册账号)
         {
             Send("api/auth/register", null, Form(("phone", phone), ("password", password), ("serviceArea", "北京市,北京市,东城区"), ("serviceAreaCode", "110101")));
             var login = new StringContent(JsonConvert.SerializeObject(new { phone, password, securityCode = "" }), Encoding.UTF8, "application/json");
             var user = Send("api/auth/login", null, login)["data"].ToObject<LoginUser>();
-            if (role != 10)
+            if (role != FixedRole.仅注册账号)
             {
-                var form = role == 20 ? "ProcessingPlant" : role == 30 ? "ImplementTeam" : "Manufacturer";
+                var form = role == FixedRole.加工厂 ? "ProcessingPlant" : role == FixedRole.施工队 ? "ImplementTeam" : "Manufacturer";
                 Send("api/webapp/save" + form, user.Authorization, Form(("Name", "测试" + phone), ("Contact", "测试"), ("Phone", phone)));
                 user = Send("api/auth/login", null, new StringContent(JsonConvert.SerializeObject(new { phone, password }), Encoding.UTF8, "application/json"))["data"].ToObject<LoginUser>();
             }

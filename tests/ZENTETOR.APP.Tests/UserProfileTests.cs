@@ -1,4 +1,4 @@
-// Personal center and role registration (issue 7): the profile, 个人信息 routing, choosing a role, the three
+// Personal center and role registration: the profile, 个人信息 routing, choosing a role, the three
 // registration forms and their photo lists, driven through the running app against the in-process server.
 using System;
 using System.IO;
@@ -18,7 +18,7 @@ namespace ZENTETOR.APP.Tests
         const string Password = "abc123456";
 
         // Logged in with the given role, on the 个人中心 tab.
-        static string OpenProfile(int role)
+        static string OpenProfile(FixedRole role)
         {
             StartApp();
             var phone = NewPhone();
@@ -36,7 +36,7 @@ namespace ZENTETOR.APP.Tests
         {
             StartApp();
             var phone = NewPhone();
-            var user = LoginAs(phone, Password, 30);
+            var user = LoginAs(phone, Password, FixedRole.施工队);
             user.MemberType = MemberType.普通会员;          // stored before the approval
             Settings.LoginUser = user;
             StartApp(keepData: true);
@@ -50,11 +50,11 @@ namespace ZENTETOR.APP.Tests
         [Fact]
         public void Personal_info_routes_each_role_to_its_page()
         {
-            OpenProfile(10);
+            OpenProfile(FixedRole.仅注册账号);
             Run("tap 个人信息");
             WaitFor("== 角色选择 ==");
 
-            var phone = OpenProfile(40);
+            var phone = OpenProfile(FixedRole.厂家);
             Run("tap 个人信息");
             WaitFor("== 厂家 ==");
             WaitFor("测试" + phone);   // the saved registration loads
@@ -63,7 +63,7 @@ namespace ZENTETOR.APP.Tests
         [Fact]
         public void Choose_role_opens_plant_and_team_pages_and_hides_manufacturer()
         {
-            OpenProfile(10);
+            OpenProfile(FixedRole.仅注册账号);
             Run("tap 个人信息");
             var screen = WaitFor("我是加工厂");
             Assert.DoesNotContain("我是厂家", screen);
@@ -78,7 +78,7 @@ namespace ZENTETOR.APP.Tests
         [Fact]
         public void Register_as_processing_plant_rejects_an_incomplete_form_then_saves_and_profile_shows_the_role()
         {
-            OpenProfile(10);
+            OpenProfile(FixedRole.仅注册账号);
             Run("tap 个人信息");
             WaitFor("我是加工厂");
             Run("tap 我是加工厂");
@@ -108,8 +108,8 @@ namespace ZENTETOR.APP.Tests
             Run("tap 住宅");
             Run("tap SubmitButton");
             WaitOutput("提交成功，审核已通过");
-            var screen = WaitFor("== 用户信息 ==");
-            screen = WaitFor("Label 加工厂");
+            WaitFor("== 用户信息 ==");
+            var screen = WaitFor("Label 加工厂");
             Assert.Contains("VIP会员", screen);
 
             Run("tap 个人信息");
@@ -124,7 +124,7 @@ namespace ZENTETOR.APP.Tests
         [Fact]
         public void Register_as_installation_team_company_sends_and_reloads_the_company_type()
         {
-            OpenProfile(10);
+            OpenProfile(FixedRole.仅注册账号);
             Run("tap 个人信息");
             WaitFor("我是施工队");
             Run("tap 我是施工队");
@@ -156,7 +156,7 @@ namespace ZENTETOR.APP.Tests
         [Fact]
         public void Manufacturer_edits_its_saved_registration_service_area_cancel_keeps_ok_fills()
         {
-            var phone = OpenProfile(40);
+            var phone = OpenProfile(FixedRole.厂家);
             Run("tap 个人信息");
             WaitFor("测试" + phone);
             Run("tap ServiceAreaButton");
@@ -185,7 +185,7 @@ namespace ZENTETOR.APP.Tests
         [Fact]
         public void Photos_stay_within_each_list_limit_and_can_be_viewed_and_removed()
         {
-            OpenProfile(10);
+            OpenProfile(FixedRole.仅注册账号);
             Run("tap 个人信息");
             WaitFor("我是加工厂");
             Run("tap 我是加工厂");
@@ -244,7 +244,7 @@ namespace ZENTETOR.APP.Tests
         [Fact]
         public void Service_area_ok_joins_names_and_codes_of_checked_nodes_and_rechecks_saved_codes()
         {
-            OpenProfile(10);
+            OpenProfile(FixedRole.仅注册账号);
             Run("tap 个人信息");
             WaitFor("我是施工队");
             Run("tap 我是施工队");
