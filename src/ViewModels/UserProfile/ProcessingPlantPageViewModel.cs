@@ -329,7 +329,7 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
                 // 产品图片
                 case 2:
                     PhotosImages.Remove(item);
-                    UpdateProductImageField();
+                    UpdatePhotosField();
                     break;
                 // 身份证照片
                 case 3:
@@ -465,7 +465,7 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
 
                 file.Dispose();
 
-                UpdateProductImageField();
+                UpdatePhotosField();
             }
         }
 
@@ -508,7 +508,7 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
                     item.Dispose();
                 }
 
-                UpdateProductImageField();
+                UpdatePhotosField();
             }
         }
 
@@ -626,7 +626,7 @@ namespace ZENTETOR.APP.ViewModels.UserProfile
             DataModel.Certificate.Value = string.Join(",", CertificateImages.Select(a => a.Path));
         }
 
-        private void UpdateProductImageField()
+        private void UpdatePhotosField()
         {
             DataModel.Photos.Value = string.Join(",", PhotosImages.Select(a => a.Path));
         }
